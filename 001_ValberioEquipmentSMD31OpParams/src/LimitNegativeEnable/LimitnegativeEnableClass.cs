@@ -1,0 +1,25 @@
+namespace Valberio.Equipment.SMD3_1.OpParams.LimitNegativeEnable
+{
+    /// <summary>
+    /// Boolean enable for the negative limit alone, alongside the combined "L" setting.
+    /// </summary>
+    public class LimitnegativeEnableClass : OpParamsBoolReadWrite
+    {
+        public override string Mnemonic { get { return "L-"; } }
+
+        #region Methods
+
+        protected override bool EmulatedValueDefault
+        {
+            // Disabled by default, consistent with L and L+.
+            get { return false; }
+        }
+
+        #endregion
+
+        public LimitnegativeEnableClass(OpParamsClass op, OpParamsBase<bool>.SendReceiveCallback sendReceiveMethod, bool emulate)
+            : base(op, sendReceiveMethod, emulate)
+        {
+        }
+    }
+}
