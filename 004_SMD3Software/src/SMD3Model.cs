@@ -166,21 +166,21 @@ namespace SMD3_Software
 				// standby. Otherwise the edit is dropped with a warning.
 				if (standbyStatusFlag == true)
 				{
-					if (value != Mode.STEP_AND_DIRECTION)
+					if (value != Mode.StepDir)
 					{
 						//Only disable when going out of STEP_AND_DIRECTION
-						if (_mode == Mode.STEP_AND_DIRECTION)
+						if (_mode == Mode.StepDir)
 						{
-							_stepEdge = Edge.RISING;
+							_stepEdge = Edge.Rising;
 							q.Enqueue(delegate ()
 							{
-								smd3API.OperationParameters.StepEdge.Command(Edge.RISING);
+								smd3API.OperationParameters.StepEdge.Command(Edge.Rising);
 							});
 						}
 					}
 					// Analogue velocity mode can only run velocity motion, so the motion type is
 					// forced to match.
-					if (value == Mode.ANALOGUE_VELOCITY)
+					if (value == Mode.StepDirTrigg)
 						motion = MotionType.Velocity;
 
 					_mode = value;
@@ -350,7 +350,7 @@ namespace SMD3_Software
 					value = vstart_min;
 				else
 				{
-					if (_resolution == Res.VRES_129)
+					if (_resolution == (Res)129)
 					{
 						if (value > vtarget_max)
 							value = vtarget_max;
@@ -504,7 +504,7 @@ namespace SMD3_Software
 					value = vtarget_min;
 				else
 				{
-					if (_resolution == Res.VRES_129)
+					if (_resolution == (Res)129)
 					{
 						if (value > vtarget_max)
 							value = vtarget_max;
@@ -844,7 +844,7 @@ namespace SMD3_Software
 		#endregion powerdownDelay
 
 		#region resolution
-		public Res _resolution = Res.VRES_256;
+		public Res _resolution = Res.MicroStep256;
 		[DisplayName("\t\t\t\t\t\t\tMicroStep resolution"), Category("\t\t\tProfile"),
 		Description("Specify the microstep resolution that applies when the step frequency is below the full step transition point. See also full step transition setting.\r\n[32]")]
 		[TypeConverter(typeof(EnumConvMode))]
@@ -963,7 +963,7 @@ namespace SMD3_Software
 				{
 					// Step edge can only be changed in step-and-direction mode. Outside it the
 					// value is kept and a warning is shown.
-					if (mode == Mode.STEP_AND_DIRECTION)
+					if (mode == Mode.StepDir)
 					{
 						_stepEdge = value;
 						q.Enqueue(delegate ()
@@ -1607,17 +1607,17 @@ namespace SMD3_Software
 			_stepEdge = smd3API.OperationParameters.StepEdge.Query();
 			_stepInterpolation = Convert.ToBoolean(smd3API.OperationParameters.StepInterpolation.Query());
 			_microstepTransition = new double[2];
-			_microstepTransition[1] = smd3API.OperationParameters.MicrostepTransition.Query(ref _microstepTransition[0]);
+			_microstepTransition[1] = smd3API.OperationParameters.MicrostepTransition.Query(out _microstepTransition[0]);
 			_acceleration = new double[2];
-			_acceleration[1] = smd3API.OperationParameters.Acceleration.Query(ref _acceleration[0]);
+			_acceleration[1] = smd3API.OperationParameters.Acceleration.Query(out _acceleration[0]);
 			_deceleration = new double[2];
-			_deceleration[1] = smd3API.OperationParameters.Deceleration.Query(ref _deceleration[0]);
+			_deceleration[1] = smd3API.OperationParameters.Deceleration.Query(out _deceleration[0]);
 			_stepFrequency = new double[2];
-			_stepFrequency[1] = smd3API.OperationParameters.StepFrequency.Query(ref _stepFrequency[0]);
+			_stepFrequency[1] = smd3API.OperationParameters.StepFrequency.Query(out _stepFrequency[0]);
 			_stopFrequency = new double[2];
-			_stopFrequency[1] = smd3API.OperationParameters.StopFrequency.Query(ref _stopFrequency[0]);
+			_stopFrequency[1] = smd3API.OperationParameters.StopFrequency.Query(out _stopFrequency[0]);
 			_startFrequency = new double[2];
-			_startFrequency[1] = smd3API.OperationParameters.StartFrequency.Query(ref _startFrequency[0]);
+			_startFrequency[1] = smd3API.OperationParameters.StartFrequency.Query(out _startFrequency[0]);
 			UpdateFlagsNoQueue();
 		}
 
@@ -1645,7 +1645,7 @@ namespace SMD3_Software
 			// start frequency, step is raised first. Otherwise start and stop go first. Either way
 			// each value sent keeps the device's own start ≤ stop ≤ step order valid.
 			double[] stepFreqtemp = new double[2];
-			stepFreqtemp[1] = smd3API.OperationParameters.StepFrequency.Query(ref stepFreqtemp[0]);
+			stepFreqtemp[1] = smd3API.OperationParameters.StepFrequency.Query(out stepFreqtemp[0]);
 			if (stepFreqtemp[0] < _startFrequency[0])
 			{
 				stepFrequency = _stepFrequency[0];
@@ -1676,9 +1676,9 @@ namespace SMD3_Software
 			limitNegativePolarity = _limitNegativePolarity;
 			limitsStopMode = _limitsStopMode;
 			//Step and direction
-			if (mode != Mode.STEP_AND_DIRECTION)
+			if (mode != Mode.StepDir)
 			{
-				stepEdge = Edge.RISING;
+				stepEdge = Edge.Rising;
 			}
 			else
 			{
@@ -1694,7 +1694,7 @@ namespace SMD3_Software
 		public void ErrorsFlag(ResponseFlags.Errors errors)
 		{
 			errorFlags = errors;
-			if (((errors) & (ResponseFlags.Errors.TSHORT)) == (ResponseFlags.Errors.TSHORT))
+			if (((errors) & (ResponseFlags.Errors.TemperatureSensorShorted)) == (ResponseFlags.Errors.TemperatureSensorShorted))
 			{
 				tshortErrorFlag = true;
 			}
@@ -1702,7 +1702,7 @@ namespace SMD3_Software
 			{
 				tshortErrorFlag = false;
 			}
-			if (((errors) & (ResponseFlags.Errors.TOPEN)) == (ResponseFlags.Errors.TOPEN))
+			if (((errors) & (ResponseFlags.Errors.TemperatureSensorOpen)) == (ResponseFlags.Errors.TemperatureSensorOpen))
 			{
 				topenErrorFlag = true;
 			}
@@ -1710,7 +1710,7 @@ namespace SMD3_Software
 			{
 				topenErrorFlag = false;
 			}
-			if (((errors) & (ResponseFlags.Errors.TOVR)) == (ResponseFlags.Errors.TOVR))
+			if (((errors) & (ResponseFlags.Errors.MotorOverTemperature)) == (ResponseFlags.Errors.MotorOverTemperature))
 			{
 				tovrErrorFlag = true;
 			}
@@ -1718,7 +1718,7 @@ namespace SMD3_Software
 			{
 				tovrErrorFlag = false;
 			}
-			if (((errors) & (ResponseFlags.Errors.MTRSHORT)) == (ResponseFlags.Errors.MTRSHORT))
+			if (((errors) & (ResponseFlags.Errors.MotorShort)) == (ResponseFlags.Errors.MotorShort))
 			{
 				motorShortErrorFlag = true;
 			}
@@ -1726,7 +1726,7 @@ namespace SMD3_Software
 			{
 				motorShortErrorFlag = false;
 			}
-			if (((errors) & (ResponseFlags.Errors.EXTENABLE)) == (ResponseFlags.Errors.EXTENABLE))
+			if (((errors) & (ResponseFlags.Errors.ExternalInhibit)) == (ResponseFlags.Errors.ExternalInhibit))
 			{
 				externalDisableErrorFlag = true;
 			}
@@ -1734,7 +1734,7 @@ namespace SMD3_Software
 			{
 				externalDisableErrorFlag = false;
 			}
-			if (((errors) & (ResponseFlags.Errors.EMGSTOP)) == (ResponseFlags.Errors.EMGSTOP))
+			if (((errors) & (ResponseFlags.Errors.EmergencyStop)) == (ResponseFlags.Errors.EmergencyStop))
 			{
 				emergencyStopErrorFlag = true;
 			}
@@ -1742,7 +1742,7 @@ namespace SMD3_Software
 			{
 				emergencyStopErrorFlag = false;
 			}
-			if (((errors) & (ResponseFlags.Errors.CONFIGERR)) == (ResponseFlags.Errors.CONFIGERR))
+			if (((errors) & (ResponseFlags.Errors.ConfigurationError)) == (ResponseFlags.Errors.ConfigurationError))
 			{
 				configErrorFlag = true;
 			}
@@ -1755,7 +1755,7 @@ namespace SMD3_Software
 		public void StatusFlag(ResponseFlags.States states)
 		{
 			statusFlag = states;
-			if (((states) & (ResponseFlags.States.JSCON)) == (ResponseFlags.States.JSCON))
+			if (((states) & (ResponseFlags.States.JoystickConnected)) == (ResponseFlags.States.JoystickConnected))
 			{
 				jsconStatusFlag = true;
 			}
@@ -1765,7 +1765,7 @@ namespace SMD3_Software
 			}
 			// A limit is shown as active only when the global enable and that limit's own enable
 			// are both on, whatever the raw input reports.
-			if (((states) & (ResponseFlags.States.LIMIT_NEGATIVE)) == (ResponseFlags.States.LIMIT_NEGATIVE) && limitsEnable == true && _limitNegativeEnable == true)
+			if (((states) & (ResponseFlags.States.LimitNegative)) == (ResponseFlags.States.LimitNegative) && limitsEnable == true && _limitNegativeEnable == true)
 			{
 				limitNegativeStatusFlag = true;
 			}
@@ -1773,7 +1773,7 @@ namespace SMD3_Software
 			{
 				limitNegativeStatusFlag = false;
 			}
-			if (((states) & (ResponseFlags.States.LIMIT_POSITIVE)) == (ResponseFlags.States.LIMIT_POSITIVE) && limitsEnable == true && _limitPositiveEnable == true)
+			if (((states) & (ResponseFlags.States.LimitPositive)) == (ResponseFlags.States.LimitPositive) && limitsEnable == true && _limitPositiveEnable == true)
 			{
 				limitPositiveStatusFlag = true;
 			}
@@ -1781,7 +1781,7 @@ namespace SMD3_Software
 			{
 				limitPositiveStatusFlag = false;
 			}
-			if (((states) & (ResponseFlags.States.EXTEN)) == (ResponseFlags.States.EXTEN))
+			if (((states) & (ResponseFlags.States.ExternalEnable)) == (ResponseFlags.States.ExternalEnable))
 			{
 				extenStatusFlag = true;
 			}
@@ -1789,7 +1789,7 @@ namespace SMD3_Software
 			{
 				extenStatusFlag = false;
 			}
-			if (((states) & (ResponseFlags.States.IDENT)) == (ResponseFlags.States.IDENT))
+			if (((states) & (ResponseFlags.States.IdentModeActive)) == (ResponseFlags.States.IdentModeActive))
 			{
 				identStatusFlag = true;
 			}
@@ -1797,7 +1797,7 @@ namespace SMD3_Software
 			{
 				identStatusFlag = false;
 			}
-			if (((states) & (ResponseFlags.States.STDBY)) == (ResponseFlags.States.STDBY))
+			if (((states) & (ResponseFlags.States.MotorStandby)) == (ResponseFlags.States.MotorStandby))
 			{
 				standbyStatusFlag = true;
 			}
@@ -1805,7 +1805,7 @@ namespace SMD3_Software
 			{
 				standbyStatusFlag = false;
 			}
-			if (((states) & (ResponseFlags.States.BAKE)) == (ResponseFlags.States.BAKE))
+			if (((states) & (ResponseFlags.States.BakeActive)) == (ResponseFlags.States.BakeActive))
 			{
 				bakeStatusFlag = true;
 			}
@@ -1813,7 +1813,7 @@ namespace SMD3_Software
 			{
 				bakeStatusFlag = false;
 			}
-			if ((states).HasFlag(ResponseFlags.States.AT_SPEED))
+			if ((states).HasFlag(ResponseFlags.States.TargetVelocityReached))
 			{
 				atSpeedStatusFlag = true;
 			}
@@ -2177,19 +2177,19 @@ namespace SMD3_Software
 
 			//Queuqe an update for the all parameters which depend on resolution
 			_acceleration = new double[2];
-			_acceleration[1] = smd3API.OperationParameters.Acceleration.Query(ref _acceleration[0]);
+			_acceleration[1] = smd3API.OperationParameters.Acceleration.Query(out _acceleration[0]);
 
 			_deceleration = new double[2];
-			_deceleration[1] = smd3API.OperationParameters.Deceleration.Query(ref _deceleration[0]);
+			_deceleration[1] = smd3API.OperationParameters.Deceleration.Query(out _deceleration[0]);
 
 			_startFrequency = new double[2];
-			_startFrequency[1] = smd3API.OperationParameters.StartFrequency.Query(ref _startFrequency[0]);
+			_startFrequency[1] = smd3API.OperationParameters.StartFrequency.Query(out _startFrequency[0]);
 
 			_stopFrequency = new double[2];
-			_stopFrequency[1] = smd3API.OperationParameters.StopFrequency.Query(ref _stopFrequency[0]);
+			_stopFrequency[1] = smd3API.OperationParameters.StopFrequency.Query(out _stopFrequency[0]);
 
 			_stepFrequency = new double[2];
-			_stepFrequency[1] = smd3API.OperationParameters.StepFrequency.Query(ref _stepFrequency[0]);
+			_stepFrequency[1] = smd3API.OperationParameters.StepFrequency.Query(out _stepFrequency[0]);
 		}
 
 		public void BgwStart()

@@ -6,6 +6,11 @@ namespace SMD3_Software
 {
     #region  Communication Port SMD3
 
+    /// <summary>
+    /// Kind of a log entry written to the command line.
+    /// </summary>
+    public enum Level { Output, Debug_Pause, Debug_Resume, Debug_Error }
+
     public class EventLogEntry
     {
         public DateTime Timestamp { get; private set; }

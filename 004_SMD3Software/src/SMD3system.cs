@@ -328,13 +328,13 @@ namespace SMD3_Software
             {
                 foreach (var item in smd3SelectedArray)
                 {
-                    if (item.mode == Mode.MotionSmd3000)
+                    if (item.mode == Mode.Remote)
                     {
                         item.motion = motion;
                     }
                 }
             }
-            else if (smd.mode == Mode.MotionSmd3000)
+            else if (smd.mode == Mode.Remote)
             {
                 smd.motion = motion;
             }
@@ -351,13 +351,13 @@ namespace SMD3_Software
             {
                 foreach (var item in smd3SelectedArray)
                 {
-                    if (item.mode == Mode.MotionSmd3000)
+                    if (item.mode == Mode.Remote)
                     {
                         item.velocity = velocity;
                     }
                 }
             }
-            else if (smd.mode == Mode.MotionSmd3000)
+            else if (smd.mode == Mode.Remote)
             {
                 smd.velocity = velocity;
             }
@@ -374,13 +374,13 @@ namespace SMD3_Software
             {
                 foreach (var item in smd3SelectedArray)
                 {
-                    if (item.mode == Mode.MotionSmd3000)
+                    if (item.mode == Mode.Remote)
                     {
                         item.position = position;
                     }
                 }
             }
-            else if (smd.mode == Mode.MotionSmd3000)
+            else if (smd.mode == Mode.Remote)
             {
                 smd.position = position;
             }
@@ -399,13 +399,13 @@ namespace SMD3_Software
             {
                 foreach (var item in smd3SelectedArray)
                 {
-                    if (item.mode == Mode.MotionSmd3000)
+                    if (item.mode == Mode.Remote)
                     {
                         item.RunVelocity(direction);
                     }
                 }
             }
-            else if (smd.mode == Mode.MotionSmd3000)
+            else if (smd.mode == Mode.Remote)
             {
                 smd.RunVelocity(direction);
             }
@@ -424,13 +424,13 @@ namespace SMD3_Software
             {
                 foreach (var item in smd3SelectedArray)
                 {
-                    if (item.mode == Mode.MotionSmd3000)
+                    if (item.mode == Mode.Remote)
                     {
                         item.RunAbsolute(position);
                     }
                 }
             }
-            else if (smd.mode == Mode.MotionSmd3000)
+            else if (smd.mode == Mode.Remote)
             {
                 smd.RunAbsolute(position);
             }
@@ -449,13 +449,13 @@ namespace SMD3_Software
             {
                 foreach (var item in smd3SelectedArray)
                 {
-                    if (item.mode == Mode.MotionSmd3000)
+                    if (item.mode == Mode.Remote)
                     {
                         item.RunRelative(position);
                     }
                 }
             }
-            else if (smd.mode == Mode.MotionSmd3000)
+            else if (smd.mode == Mode.Remote)
             {
                 smd.RunRelative(position);
             }
@@ -475,13 +475,13 @@ namespace SMD3_Software
             {
                 foreach (var item in smd3SelectedArray)
                 {
-                    if (item.mode == Mode.BackingOperation)
+                    if (item.mode == Mode.Bake)
                     {
                         item.RunBake();
                     }
                 }
             }
-            else if (smd.mode == Mode.BackingOperation)
+            else if (smd.mode == Mode.Bake)
             {
                 smd.RunBake();
             }
@@ -501,13 +501,13 @@ namespace SMD3_Software
             {
                 foreach (var item in smd3SelectedArray)
                 {
-                    if (item.mode == Mode.FindingHome)
+                    if (item.mode == Mode.Home)
                     {
                         item.RunHome(direction);
                     }
                 }
             }
-            else if (smd.mode == Mode.FindingHome)
+            else if (smd.mode == Mode.Home)
             {
                 smd.RunHome(direction);
             }
@@ -526,13 +526,13 @@ namespace SMD3_Software
             {
                 foreach (var item in smd3SelectedArray)
                 {
-                    if (item.mode == Mode.MotionSmd3000 || item.mode == Mode.BackingOperation || item.mode == Mode.FindingHome)
+                    if (item.mode == Mode.Remote || item.mode == Mode.Bake || item.mode == Mode.Home)
                     {
                         item.Stop();
                     }
                 }
             }
-            else if (smd.mode == Mode.MotionSmd3000 || smd.mode == Mode.BackingOperation || smd.mode == Mode.FindingHome)
+            else if (smd.mode == Mode.Remote || smd.mode == Mode.Bake || smd.mode == Mode.Home)
             {
                 smd.Stop();
             }
@@ -613,7 +613,7 @@ namespace SMD3_Software
         {
             foreach (var item in smd3SelectedArray)
             {
-                if (item.mode == Mode.MotionSmd3000)
+                if (item.mode == Mode.Remote)
                 {
                     // Only the model field is zeroed; writing it to the device depends on
                     // SMD3model.

@@ -1205,7 +1205,7 @@ namespace SMD3_Software
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -7 Not possibile when motor disabled");
                 }
-                if (smd3System.smd3SelectedArray[i].mode != Valberio.Equipment.SMD3_1.Mode.POSITION)
+                if (smd3System.smd3SelectedArray[i].mode != Valberio.Equipment.SMD3_1.Mode.Remote)
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -6 Not possibile in mode");
                 }
@@ -1249,7 +1249,7 @@ namespace SMD3_Software
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -7 Not possibile when motor disabled");
                 }
-                if (smd3System.smd3SelectedArray[i].mode != Valberio.Equipment.SMD3_1.Mode.POSITION)
+                if (smd3System.smd3SelectedArray[i].mode != Valberio.Equipment.SMD3_1.Mode.Remote)
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -6 Not possibile in mode");
                 }
@@ -1287,7 +1287,7 @@ namespace SMD3_Software
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -7 Not possibile when motor disabled");
                 }
-                if (smd3System.smd3SelectedArray[i].mode != Valberio.Equipment.SMD3_1.Mode.POSITION)
+                if (smd3System.smd3SelectedArray[i].mode != Valberio.Equipment.SMD3_1.Mode.Remote)
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -6 Not possibile in mode");
                 }
@@ -1326,7 +1326,7 @@ namespace SMD3_Software
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -7 Not possibile when motor disabled");
                 }
                 // Baking is allowed only in BAKE mode on a driver without a fault.
-                if (smd3System.smd3SelectedArray[i].mode != Valberio.Equipment.SMD3_1.Mode.BAKE)
+                if (smd3System.smd3SelectedArray[i].mode != Valberio.Equipment.SMD3_1.Mode.Bake)
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -6 Not possibile in mode");
                 }
@@ -1366,7 +1366,7 @@ namespace SMD3_Software
                 }
                 // Homing is allowed only in HOME mode on a driver without a fault. The direction
                 // string follows the same "+" or "-" rule as MoveVelocity.
-                if (smd3System.smd3SelectedArray[i].mode != Valberio.Equipment.SMD3_1.Mode.HOME)
+                if (smd3System.smd3SelectedArray[i].mode != Valberio.Equipment.SMD3_1.Mode.Home)
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -6 Not possibile in mode");
                 }
@@ -2534,7 +2534,7 @@ namespace SMD3_Software
                 while (smd3System.smd3SelectedArray[i].ScripringInstrunctionInQueue) ;
                 // The step edge can be set only in STEP mode. The mode is read after the flag
                 // refresh above.
-                if (smd3System.smd3SelectedArray[i].mode != Valberio.Equipment.SMD3_1.Mode.STEP)
+                if (smd3System.smd3SelectedArray[i].mode != Valberio.Equipment.SMD3_1.Mode.StepDir)
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -6 Not possibile in mode");
                 }

@@ -79,7 +79,7 @@ namespace SMD3_Software
             _SMD3System.NotifyObservers();
             if (scriptRunning != null)
             {
-                if (sc.DebuggingState != Scripting.DebuggingStatus.Is_Not_Running)
+                if (sc.DebuggingState != Scripting.DebuggingStatus.Idle)
                 {
                     scriptRunning.TextReadOnly(true);
                 }
@@ -185,7 +185,7 @@ namespace SMD3_Software
             BreakPoint bp = (BreakPoint)sender;
             // While a run is active, a breakpoint is passed to the interpreter only if the running
             // editor no longer holds a breakpoint on that line.
-            if (sc.DebuggingState != Scripting.DebuggingStatus.Is_Not_Running &&
+            if (sc.DebuggingState != Scripting.DebuggingStatus.Idle &&
                 !scriptRunning.Breakpoints.Any(x => x.outputLine == bp.outputLine))
                 sc.RemoveBreakpoint(bp);
             _SMD3System.NotifyObservers();
@@ -196,7 +196,7 @@ namespace SMD3_Software
             // While a run is active, a breakpoint is passed to the interpreter only if the running
             // editor holds a breakpoint on that line. Otherwise the new breakpoint takes effect on
             // the next Start.
-            if (sc.DebuggingState != Scripting.DebuggingStatus.Is_Not_Running &&
+            if (sc.DebuggingState != Scripting.DebuggingStatus.Idle &&
                 scriptRunning.Breakpoints.Any(x => x.outputLine == bp.outputLine))
                 sc.AddBreakpoint(bp);
             _SMD3System.NotifyObservers();
@@ -261,7 +261,7 @@ namespace SMD3_Software
         /// </summary>
         public string GetRunningScriptTitle()
         {
-            if (sc.DebuggingState != Scripting.DebuggingStatus.Is_Not_Running)
+            if (sc.DebuggingState != Scripting.DebuggingStatus.Idle)
             {
                 return sc.RunningScriptTitle;
             }
@@ -273,7 +273,7 @@ namespace SMD3_Software
         /// </summary>
         public void Start()
         {
-            if (sc.DebuggingState == Scripting.DebuggingStatus.Is_Not_Running)
+            if (sc.DebuggingState == Scripting.DebuggingStatus.Idle)
             {
                 // The breakpoint set is captured from the focused editor at start. Later edits
                 // reach the interpreter only through the breakpoint handlers.
@@ -301,7 +301,7 @@ namespace SMD3_Software
         {
             // Stopping only sets a flag, and the interpreter ends at its next check. A highlight
             // of -1 clears the current line.
-            if (sc.DebuggingState != Scripting.DebuggingStatus.Is_Not_Running)
+            if (sc.DebuggingState != Scripting.DebuggingStatus.Idle)
             {
                 sc.StopExecution = true;
             }

@@ -16,7 +16,7 @@ namespace SMD3_Software
         /// <summary>
         /// Holds an entry only while its control is visible.
         /// </summary>
-        private Dictionary<Control, ControlMeta> meta;
+        private Dictionary<System.Windows.Forms.Control, ControlMeta> meta;
 
         public Point scroll_offset;
 
@@ -28,7 +28,7 @@ namespace SMD3_Software
             
             this.AutoScroll = true;
 
-            meta = new Dictionary<Control, ControlMeta>();
+            meta = new Dictionary<System.Windows.Forms.Control, ControlMeta>();
             this.ControlAdded += ShufflePanel_ControlAdded;
         }
 
@@ -135,7 +135,7 @@ namespace SMD3_Software
 
         private void C_VisibleChanged(object sender, EventArgs e)
         {
-            Control control = (Control)sender;
+            System.Windows.Forms.Control control = (System.Windows.Forms.Control)sender;
             Form form = (Form)sender;
             if (control.Visible)
             {
@@ -249,7 +249,7 @@ namespace SMD3_Software
 
         private void Control_Click(object sender, EventArgs e)
         {
-            Control c = (Control)sender;
+            System.Windows.Forms.Control c = (System.Windows.Forms.Control)sender;
             c.BringToFront();
         }
 

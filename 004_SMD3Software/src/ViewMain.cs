@@ -4755,6 +4755,8 @@ namespace SMD3_Software
             this.dockPanel1.Name = "dockPanel1";
             this.dockPanel1.Size = new System.Drawing.Size(2200, 673);
             this.dockPanel1.TabIndex = 7;
+            this.dockPanel1.Theme = new PlainDockTheme();
+            this.dockPanel1.Theme.Extender.FloatWindowFactory = new CustomFloatWindowFactory();
             // 
             // imageList1
             // 

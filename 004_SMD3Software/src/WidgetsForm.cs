@@ -103,7 +103,7 @@ namespace SMD3_Software
                                         // breakpoint, motion widgets are disabled so manual moves
                                         // cannot interfere. Their positions are still recorded,
                                         // but their interface is not refreshed.
-                                        if (SMD3system.scriptingForm.DebuggingStatus() != Scripting.DebuggingStatus.Is_Not_Running)
+                                        if (SMD3system.scriptingForm.DebuggingStatus() != Scripting.DebuggingStatus.Idle)
                                         {
                                             // This branch does not check viewMotorMotion for null
                                             // the way the else branch does.
