@@ -1504,7 +1504,7 @@ namespace SMD3_Software
 		}
 
 		/// <summary>
-		/// Pings every port name the system reports at 115200 baud. The first one answering with
+		/// Pings every COM port name the system reports, in order, at 115200 baud. The first one answering with
 		/// the saved serial number becomes comPort. If none match, comPort is left unchanged.
 		/// </summary>
 		private void ChangePort()
@@ -1524,7 +1524,7 @@ namespace SMD3_Software
 			}
 
 			portNamesNew.Sort();
-			foreach (string port in portTmp)
+			foreach (string port in portNamesNew)
 			{
 				ComPortSMD3 cs;
 				cs = new ComPortSMD3(port, 115200);

@@ -1,0 +1,143 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using SMD3_Software;
+using Xunit;
+
+namespace SMD3.Tests
+{
+    /// <summary>
+    /// The dialogs as ViewMain joins them, shown without a modal loop (needs a display: xvfb-run).
+    /// </summary>
+    public class DialogsTests
+    {
+        [Fact]
+        public void WizardListsTheStandInThatTheSearchFound()
+        {
+            using (var device = new StandInDevice())
+            using (var wizard = new ViewWizard())
+            {
+                wizard.Show();
+                Find<TextBox>(wizard, "txtProjectName").Text = "Line A";
+                Click(wizard, "btnNext");
+                Assert.True(WaitFor(() => wizard.pg3.portSearches.Any(s => s.port == device.Port && s.serial == device.Serial), 15));
+                Click(wizard, "btnNext");
+                Click(wizard, "btnFinish");
+
+                Assert.True(wizard.projectCreated);
+                Assert.Equal("Line A", wizard.pg1.projectname);
+                DataGridViewRow row = wizard.pg4.datagrid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[1].Value == device.Serial);
+                Assert.Equal(device.Port, row.Cells[2].Value);
+                wizard.Close();
+            }
+        }
+
+        [Fact]
+        public void ManualAddPutsADummyRowInTheDeviceList()
+        {
+            using (var pg4 = new WizardPg4())
+            {
+                var manual = (ManualAdd)typeof(WizardPg4).GetField("ManualAdd", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pg4);
+                manual.Show();
+                Find<CheckBox>(manual, "chkDummy").Checked = true;
+                Click(manual, "btnAdd");
+                manual.Close();
+
+                DataGridViewRow row = pg4.datagrid.Rows.Cast<DataGridViewRow>().Single();
+                Assert.Equal("Device0", row.Cells[0].Value);
+                Assert.Equal("dummy", row.Cells[1].Value);
+                Assert.True(row.Cells[2].ReadOnly);
+            }
+        }
+
+        [Fact]
+        public void CancelledAddDeviceCreatesNothingAndStopsTheSearches()
+        {
+            using (var dialog = new AddDevice())
+            {
+                dialog.Show();
+                Click(dialog, "btnCancel");
+                dialog.Close();
+
+                Assert.False(dialog.projectCreated);
+                Assert.NotEmpty(dialog.pg3.portSearches);
+                Assert.All(dialog.pg3.portSearches, s => Assert.True(s.bgw.CancellationPending));
+            }
+        }
+
+        [Fact]
+        public void RenameStartsWithTheSystemNameAndGivesTheNewOne()
+        {
+            using (var rename = new RenameItem(new SMD3system { SystemName = "Line A" }))
+            {
+                rename.Show();
+                TextBox box = Find<TextBox>(rename, "txtName");
+                Assert.Equal("Line A", box.Text);
+                box.Text = "Line B";
+                Click(rename, "btnOK");
+
+                Assert.Equal(DialogResult.OK, rename.DialogResult);
+                Assert.Equal("Line B", rename.name);
+            }
+        }
+
+        [Fact]
+        public void ConnectionDialogMovesADeviceToAPortWhereItConnects()
+        {
+            using (var device = new StandInDevice())
+            {
+                var system = new SMD3system();
+                var control = new ControlOverview(system, null);
+                control.requestAddSMD3("Device0", "/dev/ttyS_COMnone", 115200);
+                SMD3model model = system.smd3Array[0];
+                try
+                {
+                    using (var dialog = new ViewConnection(model))
+                    {
+                        dialog.WireUp(control, system);
+                        dialog.Show();
+                        Find<ComboBox>(dialog, "cmbPort").SelectedItem = device.Port;
+                        Click(dialog, "btnOK");
+                    }
+
+                    Assert.True(WaitFor(() => model.smd3Connected, 30));
+                    Assert.Equal(device.Port, model.comPort);
+                    Assert.Equal(device.Serial, model.SerialNumber);
+                }
+                finally
+                {
+                    system.ClearSystem();
+                }
+            }
+        }
+
+        private static T Find<T>(System.Windows.Forms.Control parent, string name) where T : System.Windows.Forms.Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        private static void Click(System.Windows.Forms.Control parent, string name)
+        {
+            Find<Button>(parent, name).PerformClick();
+        }
+
+        /// <summary>
+        /// Pumps this thread's messages while waiting, so that workers invoking onto the forms go on.
+        /// </summary>
+        private static bool WaitFor(Func<bool> condition, int seconds)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (watch.Elapsed.TotalSeconds > seconds)
+                    return false;
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            return true;
+        }
+    }
+}
