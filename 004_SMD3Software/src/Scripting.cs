@@ -9,6 +9,7 @@ using Jint.Runtime.Debugger;
 using System.Threading;
 using Jint.Parser.Ast;
 using System.Diagnostics;
+using System.Linq;
 
 namespace SMD3_Software
 {
@@ -552,6 +553,12 @@ namespace SMD3_Software
             engine.SetValue("StepInterpolation", new Func<bool[]>(smd.StepInterpolation));
             engine.SetValue("BakeTemperature", new Action<int>(smd.BakeTemperature));
             engine.SetValue("BakeTemperature", new Func<int[]>(smd.BakeTemperature));
+            // A name bound twice above keeps only the getter, so a call with a value would read
+            // instead of set. Such names call smd's method, which picks the overload by the arguments.
+            foreach (var name in typeof(ScriptingApi).GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
+                .GroupBy(m => m.Name).Where(g => g.Count() == 2).Select(g => g.Key))
+                engine.SetValue(name, new Jint.Runtime.Interop.ClrFunctionInstance(engine,
+                    (thisObj, args) => engine.GetValue("smd").AsObject().Get(name).Invoke(engine.GetValue("smd"), args)));
         }
     }
 }

@@ -205,9 +205,12 @@ namespace SMD3_Software
         private void Editor_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Closing any editor stops the current run, even if the closed editor is not the one
-            // running.
-            scriptRunning = null;
-            sc.StopExecution = true;
+            // running. Idle, the flag would stop the next run at its first line. The running
+            // editor is kept unless it is the one closing, so the end of the run unlocks it.
+            if (scriptRunning == sender)
+                scriptRunning = null;
+            if (sc.DebuggingState != Scripting.DebuggingStatus.Idle)
+                sc.StopExecution = true;
             if (scripts.Contains((ScriptEditorForm)sender))
             {
                 scripts.Remove((ScriptEditorForm)sender);
