@@ -103,10 +103,8 @@ namespace SMD3_Software
                                         // breakpoint, motion widgets are disabled so manual moves
                                         // cannot interfere. Their positions are still recorded,
                                         // but their interface is not refreshed.
-                                        if (SMD3system.scriptingForm.DebuggingStatus() != Scripting.DebuggingStatus.Idle)
+                                        if (smd.ControllerFormActive && smd.viewMotorMotion != null && SMD3system.scriptingForm.DebuggingStatus() != Scripting.DebuggingStatus.Idle)
                                         {
-                                            // This branch does not check viewMotorMotion for null
-                                            // the way the else branch does.
                                             smd.viewMotorMotion.Enabled = false;
 
                                             smd.viewMotormotion_x = smd.viewMotorMotion.Location.X - (scroll_offset.X);
@@ -127,6 +125,7 @@ namespace SMD3_Software
 
                                     if (SMD3system.ControllerSystemFormActive && SMD3system.viewMotorMotion != null)
                                     {
+                                        SMD3system.viewMotorMotion.Enabled = SMD3system.scriptingForm.DebuggingStatus() == Scripting.DebuggingStatus.Idle;
                                         SMD3system.viewMotorMotion.UpdateInterface();
                                         SMD3system.viewMotormotion_x = SMD3system.viewMotorMotion.Location.X - (scroll_offset.X);
                                         SMD3system.viewMotormotion_y = SMD3system.viewMotorMotion.Location.Y - (scroll_offset.Y);
