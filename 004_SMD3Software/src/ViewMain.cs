@@ -3440,6 +3440,8 @@ namespace SMD3_Software
 
                     this.SMD3system.ViewOverview = viewOverview;
                     viewOverview.ProjectExplorerClosed += ViewOverview_ProjectExplorerClosed;
+                    viewOverview.StatusFormRequest += ViewOverview_StatusFormRequest;
+                    viewOverview.ControlFormRequest += ViewOverview_ControlFormRequest;
                 }
 
                 else if (viewOverview.IsHidden == true)
