@@ -17,6 +17,8 @@ namespace SMD3.Tests
         [Fact]
         public void WizardListsTheStandInThatTheSearchFound()
         {
+            // The port searches and the device loop run on; xunit must not wait for them.
+            SynchronizationContext.SetSynchronizationContext(null);
             using (var device = new StandInDevice())
             using (var wizard = new ViewWizard())
             {
@@ -56,6 +58,8 @@ namespace SMD3.Tests
         [Fact]
         public void CancelledAddDeviceCreatesNothingAndStopsTheSearches()
         {
+            // The port searches and the device loop run on; xunit must not wait for them.
+            SynchronizationContext.SetSynchronizationContext(null);
             using (var dialog = new AddDevice())
             {
                 dialog.Show();
@@ -87,6 +91,8 @@ namespace SMD3.Tests
         [Fact]
         public void ConnectionDialogMovesADeviceToAPortWhereItConnects()
         {
+            // The port searches and the device loop run on; xunit must not wait for them.
+            SynchronizationContext.SetSynchronizationContext(null);
             using (var device = new StandInDevice())
             {
                 var system = new SMD3system();

@@ -173,6 +173,9 @@ namespace SMD3.Tests
 
             public Bench(StandInDevice device)
             {
+                // The devices' and the script's workers call onto the forms until they end; xunit must
+                // not wait for them after the test.
+                SynchronizationContext.SetSynchronizationContext(null);
                 var dock = new DockPanel { Dock = DockStyle.Fill, Theme = new PlainDockTheme(), DocumentStyle = DocumentStyle.DockingWindow };
                 host.Controls.Add(dock);
                 overview.WireUp(new ControlOverview(), System);
