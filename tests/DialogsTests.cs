@@ -1,11 +1,11 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using SMD3_Software;
 using Xunit;
+using static SMD3.Tests.FormTesting;
 
 namespace SMD3.Tests
 {
@@ -118,32 +118,6 @@ namespace SMD3.Tests
                     system.ClearSystem();
                 }
             }
-        }
-
-        private static T Find<T>(System.Windows.Forms.Control parent, string name) where T : System.Windows.Forms.Control
-        {
-            return (T)parent.Controls.Find(name, true).Single();
-        }
-
-        private static void Click(System.Windows.Forms.Control parent, string name)
-        {
-            Find<Button>(parent, name).PerformClick();
-        }
-
-        /// <summary>
-        /// Pumps this thread's messages while waiting, so that workers invoking onto the forms go on.
-        /// </summary>
-        private static bool WaitFor(Func<bool> condition, int seconds)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (watch.Elapsed.TotalSeconds > seconds)
-                    return false;
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
-            return true;
         }
     }
 }

@@ -8,6 +8,7 @@ using SMD3_Software;
 using SMD3_Software.Properties;
 using Valberio.Equipment.SMD3_1;
 using Xunit;
+using static SMD3.Tests.FormTesting;
 
 namespace SMD3.Tests
 {
@@ -159,19 +160,6 @@ namespace SMD3.Tests
         private static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
-        private static bool WaitFor(Func<bool> condition)
-        {
-            DateTime deadline = DateTime.Now.AddSeconds(15);
-            while (!condition())
-            {
-                if (DateTime.Now > deadline)
-                    return false;
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-            return true;
         }
     }
 }

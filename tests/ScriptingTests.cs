@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using SMD3_Software;
 using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
+using static SMD3.Tests.FormTesting;
 
 namespace SMD3.Tests
 {
@@ -139,23 +140,6 @@ namespace SMD3.Tests
         private static string Describe(BreakPoint bp)
         {
             return bp.internalLine + " " + bp.outputLine + " " + bp.columnStart;
-        }
-
-        /// <summary>
-        /// Pumps this thread's messages while waiting, so that the script thread's calls onto the
-        /// forms go on.
-        /// </summary>
-        private static bool WaitFor(Func<bool> condition, int seconds = 20)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (watch.Elapsed.TotalSeconds > seconds)
-                    return false;
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-            return true;
         }
 
         /// <summary>

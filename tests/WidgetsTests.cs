@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using SMD3_Software;
 using Valberio.Equipment.SMD3_1;
 using Xunit;
+using static SMD3.Tests.FormTesting;
 
 namespace SMD3.Tests
 {
@@ -183,26 +184,7 @@ namespace SMD3.Tests
         private static void Click(ViewMotorMotion view, string name)
         {
             view.UpdateInterface();
-            Find<Button>(view, name).PerformClick();
-        }
-
-        private static T Find<T>(Form view, string name) where T : System.Windows.Forms.Control
-        {
-            return (T)view.Controls.Find(name, true).Single();
-        }
-
-        private static bool WaitFor(Func<bool> condition)
-        {
-            DateTime deadline = DateTime.Now.AddSeconds(20);
-            while (!condition())
-            {
-                if (DateTime.Now > deadline)
-                {
-                    return false;
-                }
-                Thread.Sleep(50);
-            }
-            return true;
+            FormTesting.Click(view, name);
         }
     }
 }
