@@ -12,12 +12,6 @@ namespace SMD3_Software
         {
         }
 
-        public ControlProperty(SMD3system paramSmdSystem, View paramView)
-        {
-            _SMD3system = paramSmdSystem;
-            _View = paramView;
-        }
-
         public void SetModel(SMD3system paramSmdSystem)
         {
             _SMD3system = paramSmdSystem;

@@ -172,7 +172,7 @@ namespace SMD3_Software
         public void ClearSystem()
         {
             // Each device is stopped, paused and disconnected before the list is cleared so no
-            // worker keeps running on an orphaned model. The selection list is left as is.
+            // worker keeps running on an orphaned model.
             foreach (var item in smd3Array)
             {
                 item.BgwStop();
@@ -181,6 +181,7 @@ namespace SMD3_Software
 
             }
             smd3Array.Clear();
+            smd3SelectedArray.Clear();
             NotifyObservers();
         }
 
@@ -700,11 +701,9 @@ namespace SMD3_Software
                     returnVal &= Equals(CurrentSys.smd3Array[i]._powerdownDelay, StoredSys.smd3Array[i]._powerdownDelay);
                     returnVal &= Equals(CurrentSys.smd3Array[i]._runCurrent, StoredSys.smd3Array[i]._runCurrent);
                     returnVal &= Equals(CurrentSys.smd3Array[i]._accelerationCurrent, StoredSys.smd3Array[i]._accelerationCurrent);
-                    // Here the null check is on the current side, so a null current value fails
-                    // even when the stored one is also null.
-                    returnVal &= CurrentSys.smd3Array[i].comPort == null ? false : Equals(CurrentSys.smd3Array[i].comPort, StoredSys.smd3Array[i].comPort);
+                    returnVal &= Equals(CurrentSys.smd3Array[i].comPort, StoredSys.smd3Array[i].comPort);
                     returnVal &= Equals(CurrentSys.smd3Array[i].baudrate, StoredSys.smd3Array[i].baudrate);
-                    returnVal &= CurrentSys.smd3Array[i].nameSMD3 == null ? false : Equals(CurrentSys.smd3Array[i].nameSMD3, StoredSys.smd3Array[i].nameSMD3);
+                    returnVal &= Equals(CurrentSys.smd3Array[i].nameSMD3, StoredSys.smd3Array[i].nameSMD3);
                     returnVal &= Equals(CurrentSys.smd3Array[i].mode, StoredSys.smd3Array[i].mode);
 
                     returnVal &= Equals(CurrentSys.smd3Array[i].joystickMode, StoredSys.smd3Array[i].joystickMode);
@@ -719,10 +718,10 @@ namespace SMD3_Software
 
                     returnVal &= Equals(CurrentSys.smd3Array[i].limitsEnable, StoredSys.smd3Array[i].limitsEnable);
                     returnVal &= Equals(CurrentSys.smd3Array[i].limitPositiveEnable, StoredSys.smd3Array[i].limitPositiveEnable);
-                    returnVal &= CurrentSys.smd3Array[i].limitPositiveName == null ? false : Equals(CurrentSys.smd3Array[i].limitPositiveName, StoredSys.smd3Array[i].limitPositiveName);
+                    returnVal &= Equals(CurrentSys.smd3Array[i].limitPositiveName, StoredSys.smd3Array[i].limitPositiveName);
                     returnVal &= Equals(CurrentSys.smd3Array[i].limitPositivePolarity, StoredSys.smd3Array[i].limitPositivePolarity);
                     returnVal &= Equals(CurrentSys.smd3Array[i].limitNegativeEnable, StoredSys.smd3Array[i].limitNegativeEnable);
-                    returnVal &= CurrentSys.smd3Array[i].limitNegativeName == null ? false : Equals(CurrentSys.smd3Array[i].limitNegativeName, StoredSys.smd3Array[i].limitNegativeName);
+                    returnVal &= Equals(CurrentSys.smd3Array[i].limitNegativeName, StoredSys.smd3Array[i].limitNegativeName);
                     returnVal &= Equals(CurrentSys.smd3Array[i].limitNegativePolarity, StoredSys.smd3Array[i].limitNegativePolarity);
                     returnVal &= Equals(CurrentSys.smd3Array[i].limitsStopMode, StoredSys.smd3Array[i].limitsStopMode);
 

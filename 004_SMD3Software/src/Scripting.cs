@@ -441,8 +441,7 @@ namespace SMD3_Software
         void SetUpEngine()
         {
 
-            // Each SetValue name becomes a global function in scripts. Where a name is set twice,
-            // the later binding replaces the earlier under that name.
+            // Each SetValue name becomes a global function in scripts.
             smd = new ScriptingApi();
             engine.SetValue("smd", smd);
             engine.SetValue("Log", new Action<string>(smd.Log));
@@ -553,8 +552,8 @@ namespace SMD3_Software
             engine.SetValue("StepInterpolation", new Func<bool[]>(smd.StepInterpolation));
             engine.SetValue("BakeTemperature", new Action<int>(smd.BakeTemperature));
             engine.SetValue("BakeTemperature", new Func<int[]>(smd.BakeTemperature));
-            // A name bound twice above keeps only the getter, so a call with a value would read
-            // instead of set. Such names call smd's method, which picks the overload by the arguments.
+            // A name bound twice above calls smd's method, which picks the getter or the setter
+            // by the arguments.
             foreach (var name in typeof(ScriptingApi).GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
                 .GroupBy(m => m.Name).Where(g => g.Count() == 2).Select(g => g.Key))
                 engine.SetValue(name, new Jint.Runtime.Interop.ClrFunctionInstance(engine,

@@ -40,11 +40,6 @@ namespace AutocompleteMenuNS
             target.LostFocus += (s, e) => { if (!list.Focused) Hide(); };
         }
 
-        public bool Visible
-        {
-            get { return list.Visible; }
-        }
-
         public void SetAutocompleteItems(IEnumerable<AutocompleteItem> newItems)
         {
             items = newItems.ToList();
