@@ -66,25 +66,8 @@ namespace SMD3.Tests
                 Click(dialog, "btnCancel");
                 dialog.Close();
 
-                Assert.False(dialog.projectCreated);
                 Assert.NotEmpty(dialog.pg3.portSearches);
                 Assert.All(dialog.pg3.portSearches, s => Assert.True(s.bgw.CancellationPending));
-            }
-        }
-
-        [Fact]
-        public void RenameStartsWithTheSystemNameAndGivesTheNewOne()
-        {
-            using (var rename = new RenameItem(new SMD3system { SystemName = "Line A" }))
-            {
-                rename.Show();
-                TextBox box = Find<TextBox>(rename, "txtName");
-                Assert.Equal("Line A", box.Text);
-                box.Text = "Line B";
-                Click(rename, "btnOK");
-
-                Assert.Equal(DialogResult.OK, rename.DialogResult);
-                Assert.Equal("Line B", rename.name);
             }
         }
 

@@ -22,6 +22,66 @@ namespace SMD3.Tests
             Find<Button>(parent, name).PerformClick();
         }
 
+        /// <summary>
+        /// Runs open and answers the modal dialogs that it opens, one answer each in turn, from a
+        /// timer that ticks inside their modal loops. Fails when an answer fails or fewer dialogs opened.
+        /// </summary>
+        public static void Answer(Action open, params Action<Form>[] answers)
+        {
+            var pending = new System.Collections.Generic.Queue<Action<Form>>(answers);
+            Form answered = null;
+            Exception failure = null;
+            using (var timer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+                    if (dialog == null || dialog == answered || pending.Count == 0)
+                        return;
+                    answered = dialog;
+                    try
+                    {
+                        pending.Dequeue()(dialog);
+                    }
+                    catch (Exception ex)
+                    {
+                        // Thrown out of the modal loop, it would open the unhandled exception dialog.
+                        failure = ex;
+                        dialog.Close();
+                    }
+                };
+                timer.Start();
+                open();
+            }
+            if (failure != null)
+                throw new InvalidOperationException("an answer failed", failure);
+            if (pending.Count > 0)
+                throw new InvalidOperationException(pending.Count + " dialog(s) did not open");
+        }
+
+        /// <summary>
+        /// An answer that fills the dialog, then presses the button that shows this text.
+        /// </summary>
+        public static Action<Form> Press(string button, Action<Form> fill = null)
+        {
+            return dialog =>
+            {
+                fill?.Invoke(dialog);
+                Controls<Button>(dialog).First(b => b.Text.Replace("&", "") == button).PerformClick();
+            };
+        }
+
+        public static System.Collections.Generic.IEnumerable<T> Controls<T>(System.Windows.Forms.Control parent)
+        {
+            foreach (System.Windows.Forms.Control child in parent.Controls)
+            {
+                if (child is T)
+                    yield return (T)(object)child;
+                foreach (T inner in Controls<T>(child))
+                    yield return inner;
+            }
+        }
+
         public static bool WaitFor(Func<bool> condition, int seconds = 20)
         {
             var watch = Stopwatch.StartNew();

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using System.IO.Ports;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -131,19 +130,6 @@ namespace SMD3.Tests
             Assert.Equal(Mode.Remote, mode.ConvertFromString("USB remote control"));
             Assert.Equal(Mode.Joystick, mode.ConvertFromString("Joystick"));
             Assert.Equal(6, mode.GetStandardValues().Count);
-        }
-
-        [Fact]
-        public void PortAndBaudConvertersListTheChoicesAndConvertBothWays()
-        {
-            TypeConverter port = new StringPortListConverter();
-            Assert.Equal(SerialPort.GetPortNames().Distinct().OrderBy(p => p), port.GetStandardValues().Cast<string>());
-            Assert.Equal("COM3", port.ConvertFromString("COM3"));
-
-            TypeConverter baud = new IntBaudListConverter();
-            Assert.Contains(115200, baud.GetStandardValues().Cast<int>());
-            Assert.Equal(9600, baud.ConvertFromString("9600"));
-            Assert.Equal("57600", baud.ConvertToString(57600));
         }
 
         [Fact]

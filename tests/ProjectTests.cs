@@ -7,14 +7,15 @@ using System.Windows.Forms;
 using SMD3_Software;
 using SMD3_Software.Properties;
 using Valberio.Equipment.SMD3_1;
+using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 using static SMD3.Tests.FormTesting;
 
 namespace SMD3.Tests
 {
     /// <summary>
-    /// The project layer of the main window: new, save, load, compare, recent projects, connection
-    /// and the device list, through ViewMain as Program.Main starts it. Each test leaves the
+    /// The main window as Program.Main starts it: its project layer (new, save, load, compare,
+    /// recent projects, connection and the device list) and its menus. Each test leaves the
     /// synchronization context first, so that xunit does not wait for the devices' endless workers.
     /// </summary>
     public class ProjectTests : IDisposable
@@ -59,21 +60,49 @@ namespace SMD3.Tests
                 Assert.Equal(device.Port, Model.smd3Array[1].comPort);
                 Assert.All(Model.smd3Array, d => Assert.True(d.StatusFormActive && d.ControllerFormActive));
 
-                // A dummy has no port, which CompareSystems always counts as a change.
-                Overview.requestRemoveSMD3(Model.smd3Array[0]);
                 Overview.requestConnectSystem();
-                Assert.True(WaitFor(() => Overview.requestCheckSystemConnected() && Model.smd3Array[0].standbyStatusFlag));
+                Assert.True(WaitFor(() => Overview.requestCheckSystemConnected() && Model.smd3Array.All(d => d.standbyStatusFlag)));
                 main.SaveCurrentProject(path);
                 Assert.True(main.CompareCurrentProject());
-                Model.smd3Array[0].ControllerFormActive = false;
+                Model.smd3Array[1].ControllerFormActive = false;
                 Assert.False(main.CompareCurrentProject());
 
                 main.LoadStoredProject(path);
                 Assert.Equal(Path.GetFileName(path), Model.ProjectName);
-                Assert.Equal("Unit B", Model.smd3Array.Single().nameSMD3);
-                Assert.True(Model.smd3Array[0].ControllerFormActive);
+                Assert.Equal(new[] { "Dummy A", "Unit B" }, Model.smd3Array.Select(d => d.nameSMD3));
+                Assert.True(Model.smd3Array[1].ControllerFormActive);
                 Assert.Equal(path, Settings.Default.RecentProjectPath1);
             }
+        }
+
+        [Fact]
+        public void ClosingAProjectLeavesNothingSelected()
+        {
+            SynchronizationContext.SetSynchronizationContext(null);
+            using (var wizard = new ViewWizard())
+            {
+                wizard.pg4.datagrid.Rows.Add("Dummy A", "dummy", "", "");
+                main.CreateNewProject(wizard);
+                Assert.Single(Model.smd3SelectedArray);
+
+                Menu("CloseProjectMenu", Press("No"));
+
+                Assert.Empty(Model.smd3Array);
+                Assert.Empty(Model.smd3SelectedArray);
+                Assert.Empty(Field<ViewProperty>(main, "viewProperty").propertyGrid1.SelectedObjects);
+            }
+        }
+
+        [Fact]
+        public void RenameSystemNamesTheSystemInTheExplorer()
+        {
+            Model.ProjectName = "Untitled";
+            Model.SystemName = "Line A";
+            Model.NotifyObservers();
+            Menu("RenameSystemMenu", Press("OK", dialog => Find<TextBox>(dialog, "txtName").Text = "Line B"));
+
+            Assert.Equal("Line B", Model.SystemName);
+            Assert.Equal("Line B", Field<ViewOverview>(main, "viewOverview").treeView1.Nodes[0].Text);
         }
 
         [Fact]
@@ -155,6 +184,116 @@ namespace SMD3.Tests
                 Assert.Equal(500, driver.OperationParameters.StopFrequency.Query());
                 driver.Disconnect();
             }
+        }
+
+        [Fact]
+        public void SaveToHardwareKeepsASettingThatAFactoryResetThenClears()
+        {
+            SynchronizationContext.SetSynchronizationContext(null);
+            using (var device = new StandInDevice())
+            {
+                Model.ProjectName = "Untitled";
+                Overview.requestAddSMD3("Unit B", device.Port, 115200);
+                SMD3model smd = Model.smd3Array[0];
+                Overview.requestAddSelectedSMD3(smd);
+                Overview.requestConnectSystem();
+                Assert.True(WaitFor(() => smd.smd3Connected && smd.standbyStatusFlag));
+                smd.runCurrent = 0.5;
+
+                Menu("SaveToHardwareMenu", Press("Yes"), Press("OK"));
+                Menu("ResetToFactoryDefaultsMenu", Press("Yes"), Press("OK"));
+                Assert.True(WaitFor(() => smd.runCurrent == 1.044));
+
+                smd.Load();
+                Assert.True(WaitFor(() => smd.runCurrent == 0.5));
+            }
+        }
+
+        [Fact]
+        public void OptionsDecideWhetherDecelerationFollowsAcceleration()
+        {
+            SynchronizationContext.SetSynchronizationContext(null);
+            Settings.Default.Reload();
+            bool mirror = Settings.Default.ProfileMirror;
+            try
+            {
+                Overview.requestAddDummySMD3("Dummy A");
+                SMD3model smd = Model.smd3Array[0];
+                Assert.True(WaitFor(() => smd.smd3Connected));
+
+                Menu("OptionsMenu", Press("OK", dialog => Find<CheckBox>(dialog, "chkProfileMirror").Checked = false));
+                smd.acceleration = 200;
+                Assert.True(WaitFor(() => smd.acceleration == 200));
+                Assert.NotEqual(200, smd.deceleration);
+
+                Menu("OptionsMenu", Press("OK", dialog => Find<CheckBox>(dialog, "chkProfileMirror").Checked = true));
+                smd.acceleration = 300;
+                Assert.True(WaitFor(() => smd.acceleration == 300));
+                Assert.Equal(300, smd.deceleration);
+            }
+            finally
+            {
+                Settings.Default.ProfileMirror = mirror;
+                Settings.Default.Save();
+            }
+        }
+
+        [Fact]
+        public void AScriptSavedToAFileOpensAgainWithTheSameText()
+        {
+            string script = Path.ChangeExtension(path, "js");
+            try
+            {
+                Menu("NewScriptMenu");
+                ScriptingForm scripting = Field<ScriptingForm>(main, "scriptingForm");
+                ScriptEditorForm editor = scripting.scripts.Last();
+                Assert.Equal("Untitled", editor.Text);
+                editor.editorText = "Log(1);\r\nLog(2);";
+                Assert.Equal("Untitled*", editor.Text);
+
+                Menu("SaveScriptAsMenu", Press("Save", dialog => FileName(dialog).Text = script));
+                Assert.Equal(Path.GetFileName(script), editor.Text);
+                Assert.Equal(editor.editorText, File.ReadAllText(script));
+
+                Menu("CloseScriptMenu");
+                Menu("OpenScriptMenu", Press("Open", dialog => FileName(dialog).Text = script));
+                ScriptEditorForm opened = scripting.scripts.Last();
+                Assert.NotSame(editor, opened);
+                Assert.Equal(Path.GetFileName(script), opened.Text);
+                Assert.Equal("Log(1);\r\nLog(2);", opened.editorText);
+            }
+            finally
+            {
+                File.Delete(script);
+            }
+        }
+
+        [Fact]
+        public void TheWindowMenuHidesAndShowsTheCommandLine()
+        {
+            CommandLine commandLine = Field<CommandLine>(main, "cmdLineForm");
+            Menu("commandLineToolStripMenuItem");
+            Assert.True(commandLine.IsHidden);
+
+            Menu("commandLineToolStripMenuItem");
+            Assert.False(commandLine.IsHidden);
+            Assert.Equal(DockState.DockBottom, commandLine.DockState);
+        }
+
+        /// <summary>
+        /// Clicks the menu item, answering the dialogs that it opens.
+        /// </summary>
+        private void Menu(string name, params Action<Form>[] answers)
+        {
+            Answer(Field<ToolStripMenuItem>(main, name).PerformClick, answers);
+        }
+
+        /// <summary>
+        /// The file name box of a file dialog.
+        /// </summary>
+        private static ComboBox FileName(Form dialog)
+        {
+            return Controls<ComboBox>(dialog).First(box => box.DropDownStyle == ComboBoxStyle.DropDown);
         }
 
         private static T Field<T>(object owner, string name)

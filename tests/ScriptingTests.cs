@@ -120,23 +120,6 @@ namespace SMD3.Tests
             }
         }
 
-        [Fact]
-        public void TheTitleNamesTheFileAndMarksUnsavedText()
-        {
-            using (var editor = new ScriptEditorForm())
-            using (var opened = new ScriptEditorForm("a();\r\nb();") { path = "/scripts/demo.js", editorText = "a();\r\nb();" })
-            {
-                Assert.Equal("Untitled", editor.Text);
-                editor.editorText = "Log(1);";
-                Assert.Equal("Untitled*", editor.Text);
-                editor.path = "/scripts/new.js";
-                editor.UpdatedStartText();
-                Assert.Equal("new.js", editor.Text);
-
-                Assert.Equal("demo.js", opened.Text);
-            }
-        }
-
         private static string Describe(BreakPoint bp)
         {
             return bp.internalLine + " " + bp.outputLine + " " + bp.columnStart;

@@ -74,6 +74,36 @@ namespace SMD3.Tests
             }
         }
 
+        [Fact]
+        public void BakeStartAndStopAndHomePlusReachTheDevice()
+        {
+            using (var device = new StandInDevice())
+            {
+                var system = new SMD3system();
+                try
+                {
+                    SMD3model smd = Connect(system, device);
+                    using (var view = Show(new ViewMotorMotion(smd), system, new ControlMotorMotion()))
+                    {
+                        smd.mode = Mode.Bake;
+                        Click(view, "btnBake");
+                        Assert.True(WaitFor(() => smd.bakeStatusFlag && !smd.standbyStatusFlag));
+                        Click(view, "btnStop");
+                        Assert.True(WaitFor(() => !smd.bakeStatusFlag && smd.standbyStatusFlag));
+
+                        smd.mode = Mode.Home;
+                        Click(view, "btnHomePlus");
+                        Assert.True(WaitFor(() => smd.actualStepFrequency > 0));
+                        Assert.True(WaitFor(() => smd.standbyStatusFlag && smd.actualPosition_R == 0));
+                    }
+                }
+                finally
+                {
+                    system.ClearSystem();
+                }
+            }
+        }
+
         /// <summary>
         /// Selected: the stand-in device (remote control) and a dummy in bake mode; a second
         /// dummy in remote control mode is not selected.
