@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using SMD3_Software;
@@ -42,7 +41,7 @@ namespace SMD3.Tests
         {
             using (var pg4 = new WizardPg4())
             {
-                var manual = (ManualAdd)typeof(WizardPg4).GetField("ManualAdd", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pg4);
+                var manual = Field<ManualAdd>(pg4, "ManualAdd");
                 manual.Show();
                 Find<CheckBox>(manual, "chkDummy").Checked = true;
                 Click(manual, "btnAdd");

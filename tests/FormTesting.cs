@@ -7,7 +7,7 @@ using System.Windows.Forms;
 namespace SMD3.Tests
 {
     /// <summary>
-    /// Finding and clicking controls by name, and waiting while this thread's messages are pumped so
+    /// Finding and clicking controls by name, answering modal dialogs, and waiting while this thread's messages are pumped so
     /// that workers invoking onto the forms go on.
     /// </summary>
     internal static class FormTesting
@@ -67,19 +67,16 @@ namespace SMD3.Tests
             return dialog =>
             {
                 fill?.Invoke(dialog);
-                Controls<Button>(dialog).First(b => b.Text.Replace("&", "") == button).PerformClick();
+                dialog.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick();
             };
         }
 
-        public static System.Collections.Generic.IEnumerable<T> Controls<T>(System.Windows.Forms.Control parent)
+        /// <summary>
+        /// A private field of the owner, such as a form's panel or menu item.
+        /// </summary>
+        public static T Field<T>(object owner, string name)
         {
-            foreach (System.Windows.Forms.Control child in parent.Controls)
-            {
-                if (child is T)
-                    yield return (T)(object)child;
-                foreach (T inner in Controls<T>(child))
-                    yield return inner;
-            }
+            return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner);
         }
 
         public static bool WaitFor(Func<bool> condition, int seconds = 20)

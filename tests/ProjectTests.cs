@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using SMD3_Software;
@@ -293,12 +292,7 @@ namespace SMD3.Tests
         /// </summary>
         private static ComboBox FileName(Form dialog)
         {
-            return Controls<ComboBox>(dialog).First(box => box.DropDownStyle == ComboBoxStyle.DropDown);
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+            return dialog.Controls.OfType<ComboBox>().First(box => box.DropDownStyle == ComboBoxStyle.DropDown);
         }
     }
 }
