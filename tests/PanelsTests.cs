@@ -19,7 +19,8 @@ namespace SMD3.Tests
     {
         /// <summary>
         /// A device's worker never ends. Started under xunit's context it would count as a pending
-        /// operation that the test waits for, so it is started with no context.
+        /// operation that the test waits for, so it is started with no context. Until a dummy has
+        /// connected, its worker still writes the values it reads, so the test waits for that.
         /// </summary>
         private static SMD3system SystemWithDummies(int count)
         {
@@ -31,6 +32,7 @@ namespace SMD3.Tests
                 system.AddDummySMD3("Dummy" + i);
             }
             SynchronizationContext.SetSynchronizationContext(context);
+            Assert.True(FormTesting.WaitFor(() => system.smd3Array.All(d => d.smd3Connected)));
             return system;
         }
 
@@ -102,11 +104,6 @@ namespace SMD3.Tests
         public void PropertyGridShowsTheSelectedDevicesAndAnEditReachesTheModel()
         {
             SMD3system system = SystemWithDummies(2);
-            DateTime deadline = DateTime.Now.AddSeconds(10);
-            while (!system.smd3Array.All(d => d.smd3Connected) && DateTime.Now < deadline)
-            {
-                Thread.Sleep(20);
-            }
             using (var view = new ViewProperty())
             {
                 view.WireUp(new ControlProperty(), system);

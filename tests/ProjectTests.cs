@@ -45,12 +45,8 @@ namespace SMD3.Tests
         {
             SynchronizationContext.SetSynchronizationContext(null);
             using (var device = new StandInDevice())
-            using (var wizard = new ViewWizard())
             {
-                wizard.pg1.Controls.Find("txtProjectName", true)[0].Text = "Line A";
-                wizard.pg4.datagrid.Rows.Add("Dummy A", "dummy", "", "");
-                wizard.pg4.datagrid.Rows.Add("Unit B", device.Serial, device.Port, "115200");
-                main.CreateNewProject(wizard);
+                NewProject(new object[] { "Dummy A", "dummy", "", "" }, new object[] { "Unit B", device.Serial, device.Port, "115200" });
 
                 Assert.Equal("Line A", Model.SystemName);
                 Assert.Equal("Untitled", Model.ProjectName);
@@ -66,6 +62,7 @@ namespace SMD3.Tests
                 Model.smd3Array[1].ControllerFormActive = false;
                 Assert.False(main.CompareCurrentProject());
 
+                main.ClearCurrentProject();
                 main.LoadStoredProject(path);
                 Assert.Equal(Path.GetFileName(path), Model.ProjectName);
                 Assert.Equal(new[] { "Dummy A", "Unit B" }, Model.smd3Array.Select(d => d.nameSMD3));
@@ -78,18 +75,14 @@ namespace SMD3.Tests
         public void ClosingAProjectLeavesNothingSelected()
         {
             SynchronizationContext.SetSynchronizationContext(null);
-            using (var wizard = new ViewWizard())
-            {
-                wizard.pg4.datagrid.Rows.Add("Dummy A", "dummy", "", "");
-                main.CreateNewProject(wizard);
-                Assert.Single(Model.smd3SelectedArray);
+            NewProject(new object[] { "Dummy A", "dummy", "", "" });
+            Assert.Single(Model.smd3SelectedArray);
 
-                Menu("CloseProjectMenu", Press("No"));
+            Menu("CloseProjectMenu", Press("No"));
 
-                Assert.Empty(Model.smd3Array);
-                Assert.Empty(Model.smd3SelectedArray);
-                Assert.Empty(Field<ViewProperty>(main, "viewProperty").propertyGrid1.SelectedObjects);
-            }
+            Assert.Empty(Model.smd3Array);
+            Assert.Empty(Model.smd3SelectedArray);
+            Assert.Empty(Field<ViewProperty>(main, "viewProperty").propertyGrid1.SelectedObjects);
         }
 
         [Fact]
@@ -285,6 +278,24 @@ namespace SMD3.Tests
         private void Menu(string name, params Action<Form>[] answers)
         {
             Answer(Field<ToolStripMenuItem>(main, name).PerformClick, answers);
+        }
+
+        /// <summary>
+        /// File > New project named "Line A", with these rows put in the wizard's device list while it
+        /// searches; Finish closes it, which stops its searches.
+        /// </summary>
+        private void NewProject(params object[][] rows)
+        {
+            Menu("NewProjectMenu", dialog =>
+            {
+                var wizard = (ViewWizard)dialog;
+                Find<TextBox>(wizard, "txtProjectName").Text = "Line A";
+                Click(wizard, "btnNext");
+                foreach (object[] row in rows)
+                    wizard.pg4.datagrid.Rows.Add(row);
+                Click(wizard, "btnNext");
+                Click(wizard, "btnFinish");
+            });
         }
 
         /// <summary>

@@ -133,7 +133,7 @@ namespace SMD3.Tests
         private sealed class Bench : IDisposable
         {
             public readonly SMD3system System = new SMD3system();
-            public readonly ScriptingForm Scripting = new ScriptingForm();
+            public readonly ScriptingForm Scripting;
             private readonly CommandLine commandLine = new CommandLine();
             private readonly ViewOverview overview = new ViewOverview();
             private readonly Form host = new Form { Width = 1000, Height = 700 };
@@ -141,8 +141,9 @@ namespace SMD3.Tests
             public Bench(StandInDevice device)
             {
                 // The devices' and the script's workers call onto the forms until they end; xunit must
-                // not wait for them after the test.
+                // not wait for them after the test, so the context is left before the script's worker starts.
                 SynchronizationContext.SetSynchronizationContext(null);
+                Scripting = new ScriptingForm();
                 var dock = new DockPanel { Dock = DockStyle.Fill, Theme = new PlainDockTheme(), DocumentStyle = DocumentStyle.DockingWindow };
                 host.Controls.Add(dock);
                 overview.WireUp(new ControlOverview(), System);

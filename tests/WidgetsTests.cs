@@ -184,6 +184,8 @@ namespace SMD3.Tests
         /// </summary>
         private static SMD3model Connect(SMD3system system, StandInDevice device)
         {
+            // The device's worker and the widgets' updates run on; xunit must not wait for them.
+            SynchronizationContext.SetSynchronizationContext(null);
             system.AddSMD3("stand-in", device.Port, 115200);
             SMD3model smd = system.smd3Array.Last();
             Assert.True(WaitFor(() => smd.smd3Connected && smd.standbyStatusFlag));
