@@ -167,7 +167,10 @@ namespace SMD3.Tests
                 smd.startFrequency = 500;
                 Assert.Equal(0.8, smd.runCurrent);
                 Assert.True(WaitFor(() => Math.Abs(smd.startFrequency - 500) < 1));
-                Overview.requestDisconnectSystem();
+                // A worker that only pauses comes back when a poll fails on the closing port; one that
+                // stops leaves the port to the driver below.
+                Model.ClearSystem();
+                Assert.True(WaitFor(() => !Field<System.ComponentModel.BackgroundWorker>(smd, "bgw").IsBusy));
 
                 var driver = new Valberio.Equipment.SMD3_1.SMD3();
                 driver.Connect(device.Port, 115200);
