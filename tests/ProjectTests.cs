@@ -237,6 +237,8 @@ namespace SMD3.Tests
         public void AScriptSavedToAFileOpensAgainWithTheSameText()
         {
             string script = Path.ChangeExtension(path, "js");
+            // Mono's file dialog falls back to the Desktop when the folder it last used is gone, and asks about a missing one.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
             try
             {
                 Menu("NewScriptMenu");
