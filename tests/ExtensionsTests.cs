@@ -34,6 +34,9 @@ namespace SMD3.Tests
         {
             Assert.Equal(12.5, "12.5".ToDouble());
             Assert.Equal(4700, "4.7k".ToDouble(), 9);
+            // A prefixed value takes '.' as its decimal point in any culture.
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            Assert.Equal(4700, "4.7k".ToDouble(), 9);
         }
 
         [Theory]

@@ -121,6 +121,11 @@ namespace SMD3.Tests
             emulated.MoveAbsolute.Command(9000000);
             Assert.Equal(9000000, emulated.MoveAbsolute.EmulatedValue);
             Assert.Throws<ArgumentOutOfRangeException>(() => emulated.RunCurrent.Command(2));
+
+            // The driver's emulation hands its own flags to the parameter set that it builds.
+            var driver = new Valberio.Equipment.SMD3_1.SMD3();
+            driver.Connect();
+            Assert.Same(driver.ResponseFlag, driver.OperationParameters.Flag);
         }
     }
 }

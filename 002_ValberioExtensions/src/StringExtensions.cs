@@ -27,7 +27,7 @@ namespace Valberio.Extensions
                 var match = regex.Match(val);
                 if (match.Success)
                 {
-                    var dbl = Convert.ToDouble(match.Groups[1].Value);
+                    var dbl = Convert.ToDouble(match.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
 
                     char pfx;
                     // If there is no letter, the blank entry in pfxs is used, so the scale factor

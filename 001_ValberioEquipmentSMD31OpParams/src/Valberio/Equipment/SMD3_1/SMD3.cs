@@ -26,11 +26,9 @@ namespace Valberio.Equipment.SMD3_1
         public void Connect()
         {
             EmulationMode = true;
-            // ResponseFlag is still null here on first use, so the parameter set is built with
-            // null and never sees the flags set below.
-            OperationParameters = new OpParams.OpParamsClass(SendReceive, EmulationMode, ResponseFlag);
             this.ResponseFlag = new ResponseFlags();
             this.ResponseFlag.Status = ResponseFlags.States.MotorStandby;
+            OperationParameters = new OpParams.OpParamsClass(SendReceive, EmulationMode, ResponseFlag);
         }
         /// <summary>
         /// Defaults to 2000 ms for both read and write timeouts.
