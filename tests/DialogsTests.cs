@@ -18,21 +18,27 @@ namespace SMD3.Tests
         {
             // The port searches and the device loop run on; xunit must not wait for them.
             SynchronizationContext.SetSynchronizationContext(null);
-            using (var device = new StandInDevice())
             using (var wizard = new ViewWizard())
             {
                 wizard.Show();
                 Find<TextBox>(wizard, "txtProjectName").Text = "Line A";
                 Click(wizard, "btnNext");
-                Assert.True(WaitFor(() => wizard.pg3.portSearches.Any(s => s.port == device.Port && s.serial == device.Serial), 15));
+                // Back and Next again while the search page's loop still sleeps; it must go on
+                // watching for ports, such as the device's that appears only now.
+                Click(wizard, "btnBack");
                 Click(wizard, "btnNext");
-                Click(wizard, "btnFinish");
+                using (var device = new StandInDevice())
+                {
+                    Assert.True(WaitFor(() => wizard.pg3.portSearches.Any(s => s.port == device.Port && s.serial == device.Serial), 15));
+                    Click(wizard, "btnNext");
+                    Click(wizard, "btnFinish");
 
-                Assert.True(wizard.projectCreated);
-                Assert.Equal("Line A", wizard.pg1.projectname);
-                DataGridViewRow row = wizard.pg4.datagrid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[1].Value == device.Serial);
-                Assert.Equal(device.Port, row.Cells[2].Value);
-                wizard.Close();
+                    Assert.True(wizard.projectCreated);
+                    Assert.Equal("Line A", wizard.pg1.projectname);
+                    DataGridViewRow row = wizard.pg4.datagrid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[1].Value == device.Serial);
+                    Assert.Equal(device.Port, row.Cells[2].Value);
+                    wizard.Close();
+                }
             }
         }
 

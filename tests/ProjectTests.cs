@@ -25,6 +25,8 @@ namespace SMD3.Tests
         public ProjectTests()
         {
             Settings.Default.LastProjectPath = "";
+            // Mono's file dialog falls back to the Desktop when the folder it last used is gone, and asks about a missing one.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
             main = new ViewMain();
             main.Show();
         }
@@ -234,11 +236,27 @@ namespace SMD3.Tests
         }
 
         [Fact]
+        public void OpeningAnotherProjectKeepsOneWhoseSaveIsCancelledAndReportsABadFile()
+        {
+            SynchronizationContext.SetSynchronizationContext(null);
+            File.WriteAllText(path, "not a project");
+            Settings.Default.RecentProjectPath1 = path;
+            main.RecentProjectUpdate(null);
+            Model.ProjectName = "Untitled";
+            Overview.requestAddDummySMD3("Dummy A");
+
+            Menu("recentProject1ToolStripMenuItem", Press("Yes"), Press("Cancel"));
+            Assert.Equal("Untitled", Model.ProjectName);
+            Assert.Equal(new[] { "Dummy A" }, Model.smd3Array.Select(d => d.nameSMD3));
+
+            Menu("OpenProjectMenu", Press("No"), Press("Open", dialog => FileName(dialog).Text = path), Press("OK", dialog => Assert.Equal("Error", dialog.Text)));
+            Assert.Empty(Model.smd3Array);
+        }
+
+        [Fact]
         public void AScriptSavedToAFileOpensAgainWithTheSameText()
         {
             string script = Path.ChangeExtension(path, "js");
-            // Mono's file dialog falls back to the Desktop when the folder it last used is gone, and asks about a missing one.
-            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
             try
             {
                 Menu("NewScriptMenu");

@@ -103,6 +103,27 @@ namespace SMD3.Tests
         }
 
         [Fact]
+        public void ClosingTheRunningTabStopsTheRunWhileBreakpointsChangeInAnother()
+        {
+            using (var bench = new Bench(null))
+            {
+                ScriptEditorForm other = bench.Open("Log('other');");
+                ScriptEditorForm running = bench.Open("Log('first');\nLog('second');");
+                bench.Scripting.Start();
+                // No messages are pumped yet, so the run waits in its first call onto the forms.
+                while (bench.Scripting.DebuggingStatus() == Scripting.DebuggingStatus.Idle)
+                    Thread.Sleep(10);
+
+                running.Close();
+                other.ToggleBreakpoint(0);
+
+                Assert.True(WaitFor(() => bench.Output().EndsWith("> ")));
+                Assert.Contains("has been stopped", bench.Output());
+                Assert.DoesNotContain("second", bench.Output());
+            }
+        }
+
+        [Fact]
         public void ABreakpointTogglesAndIsRaisedWithItsLineAndColumn()
         {
             using (var editor = new ScriptEditorForm("Log(1);\n    Log(2);\n"))

@@ -12,6 +12,7 @@ namespace SMD3_Software
         public string port;
         public string serial = "";
         public BackgroundWorker bgw;
+        private bool restart;
         /// <summary>
         /// The grid row that WizardPg3 shows for this port. It is created once and reused.
         /// </summary>
@@ -24,6 +25,7 @@ namespace SMD3_Software
             bgw = new BackgroundWorker();
             bgw.WorkerSupportsCancellation = true;
             bgw.DoWork += new DoWorkEventHandler(Bgw_DoWork);
+            bgw.RunWorkerCompleted += (s, e) => { if (restart) BgwStart(); };
             row = new DataGridViewRow();
         }
 
@@ -58,13 +60,18 @@ namespace SMD3_Software
             }
         }
 
+        /// <summary>
+        /// A start while a stopped loop still sleeps starts the loop again once it has ended.
+        /// </summary>
         public void BgwStart()
         {
+            restart = bgw.IsBusy && bgw.CancellationPending;
             if (!bgw.IsBusy)
                 bgw.RunWorkerAsync();
         }
         public void BgwStop()
         {
+            restart = false;
             if (bgw.IsBusy)
                 bgw.CancelAsync();
         }

@@ -129,11 +129,11 @@ namespace SMD3_Software
         public void RemoveSMD3(SMD3model paramSMD3)
         {
             // Stop the background worker before disconnecting so it does not keep using the port
-            // while it closes. The device is not removed from smd3SelectedArray, so a removed
-            // device can still receive selection-wide commands.
+            // while it closes. The device leaves the selection too.
             paramSMD3.BgwStop();
             paramSMD3.DisconnectSMD3();
             smd3Array.Remove(paramSMD3);
+            smd3SelectedArray.Remove(paramSMD3);
 
             NotifyObservers();
         }
@@ -254,8 +254,7 @@ namespace SMD3_Software
 
             foreach (var item in ports)
             {
-                // springPorts is filled and sorted but not used below; probing iterates the
-                // unsorted ports array.
+                // Only COM ports are probed, in sorted order.
                 if (item.Contains("COM"))
                 {
                     springPorts.Add(item);
@@ -265,9 +264,9 @@ namespace SMD3_Software
             springPorts.Sort();
             var tasks = new List<System.Threading.Tasks.Task<string>>();
 
-            // One ping task per port, all started at once, so tasks[i] matches ports[i]. That
-            // index match is what lets a reply be mapped back to its port.
-            foreach (var item in ports)
+            // One ping task per port, all started at once, so tasks[i] matches springPorts[i].
+            // That index match is what lets a reply be mapped back to its port.
+            foreach (var item in springPorts)
             {
                 var task1 = new ComPortSMD3();
                 var task2 = task1.AsyncPing(item);
@@ -291,7 +290,7 @@ namespace SMD3_Software
                             // IndexOf finds this task's position, which equals the port index
                             // because both lists share the same order.
                             var index = tasks.IndexOf(task2);
-                            smd3model.comPort = ports[index];
+                            smd3model.comPort = springPorts[index];
                             break;
                         }
                     }

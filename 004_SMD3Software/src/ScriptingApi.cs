@@ -42,12 +42,18 @@ namespace SMD3_Software
                 Thread.Sleep(1);
             }
 
-            // Busy must be set before the action and ready after it. Code that spins on
-            // ScripringInstrunctionInQueue then sees the action's effects, such as refreshed
-            // flags, only once the action is done.
+            // Busy must be set before the action and ready after it, even when the action
+            // throws. Code that spins on ScripringInstrunctionInQueue then sees the action's
+            // effects, such as refreshed flags, only once the action is done.
             smd3.BusyForNextScriptingInstruction();
-            a.Invoke();
-            smd3.ReadyForNextScriptingInstruction();
+            try
+            {
+                a.Invoke();
+            }
+            finally
+            {
+                smd3.ReadyForNextScriptingInstruction();
+            }
         }
 
         /// <summary>
@@ -176,8 +182,7 @@ namespace SMD3_Software
             smd3System.ViewOverview.TickTreeviewClearBox();
             for (int i = 0; i < devices.Count(); i++)
             {
-                // Only the upper bound is checked here.
-                if (devices[i] < smd3System.smd3Array.Count())
+                if (devices[i] < smd3System.smd3Array.Count() && devices[i] >= 0)
                 {
                     if (smd3System.smd3Array[devices[i]].smd3Connected)
                     {

@@ -185,7 +185,7 @@ namespace SMD3_Software
             BreakPoint bp = (BreakPoint)sender;
             // While a run is active, a breakpoint is passed to the interpreter only if the running
             // editor no longer holds a breakpoint on that line.
-            if (sc.DebuggingState != Scripting.DebuggingStatus.Idle &&
+            if (sc.DebuggingState != Scripting.DebuggingStatus.Idle && scriptRunning != null &&
                 !scriptRunning.Breakpoints.Any(x => x.outputLine == bp.outputLine))
                 sc.RemoveBreakpoint(bp);
             _SMD3System.NotifyObservers();
@@ -196,7 +196,7 @@ namespace SMD3_Software
             // While a run is active, a breakpoint is passed to the interpreter only if the running
             // editor holds a breakpoint on that line. Otherwise the new breakpoint takes effect on
             // the next Start.
-            if (sc.DebuggingState != Scripting.DebuggingStatus.Idle &&
+            if (sc.DebuggingState != Scripting.DebuggingStatus.Idle && scriptRunning != null &&
                 scriptRunning.Breakpoints.Any(x => x.outputLine == bp.outputLine))
                 sc.AddBreakpoint(bp);
             _SMD3System.NotifyObservers();
@@ -286,11 +286,11 @@ namespace SMD3_Software
                 sc.AddBreakpoints(scriptFocused.GetBreakpoints());
                 sc.RunningScriptTitle = scriptFocused.Text;
                 _SMD3System.commandLine.WriteOutput(scriptFocused.Text);
+                string text = scriptFocused.editorText;
                 q.Enqueue(() =>
                 {
-                    // This runs on the worker thread and reads scriptFocused when it runs, not
-                    // when it is queued.
-                    sc.Execute(scriptFocused.editorText);
+                    // This runs on the worker thread, with the text taken when it was queued.
+                    sc.Execute(text);
                     _SMD3System.commandLine.WriteWaitNewAction();
                     _SMD3System.NotifyObservers();
                 });

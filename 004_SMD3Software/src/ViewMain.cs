@@ -75,8 +75,8 @@ namespace SMD3_Software
 
 
             // At startup the last project is reopened only if its file still exists. Otherwise the
-            // default docked layout is shown. An InvalidOperationException from loading is
-            // swallowed, which leaves the empty default system in place.
+            // default docked layout is shown. A file that fails to load is reported, and the
+            // default layout is shown with the empty default system.
             if (Settings.Default.LastProjectPath != null)
             {
                 try
@@ -99,7 +99,12 @@ namespace SMD3_Software
                 }
                 catch (System.InvalidOperationException)
                 {
-
+                    MessageBox.Show("Failed to open project", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    viewOverview.Show(dockPanel1, DockState.DockLeft);
+                    viewProperty.Show(viewOverview.Pane, DockAlignment.Bottom, 0.7);
+                    cmdLineForm.Show(dockPanel1, DockState.DockBottom);
+                    scriptingForm.Show(dockPanel1, DockState.Document);
+                    wform.Show(dockPanel1, DockState.Document);
                 }
             }
 
@@ -111,8 +116,9 @@ namespace SMD3_Software
             SMD3system.ViewOverview = viewOverview;
             SMD3system.ViewProperty = viewProperty;
 
-            // This handler is attached only to the system that exists here. LoadStoredProject
-            // attaches it again for each newly deserialized system.
+            // LoadStoredProject has already attached this handler to a system that it loaded, so it
+            // is detached first and runs once per event.
+            SMD3system.SystemStatus -= SMD3system_SystemStatus;
             SMD3system.SystemStatus += SMD3system_SystemStatus;
         }
 
@@ -1267,10 +1273,8 @@ namespace SMD3_Software
             {
                 try
                 {
-                    // The compare reads the last script path, which can belong to a different tab
-                    // than the active one. In that case the write happens even when the active
-                    // file has not changed.
-                    string oldText = File.ReadAllText(Settings.Default.LastScriptPath);
+                    // The compare reads the active tab's file; a file that is gone is written again.
+                    string oldText = File.Exists(scriptingForm.GetActiveScriptPath()) ? File.ReadAllText(scriptingForm.GetActiveScriptPath()) : null;
                     string newText = scriptingForm.GetActiveScriptText();
 
                     // The file is rewritten only when the text differs, so saving an unchanged
@@ -1856,6 +1860,10 @@ namespace SMD3_Software
             {
                 MessageBox.Show("Project not found", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
+            catch (InvalidOperationException)
+            {
+                MessageBox.Show("Failed to open project", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
 
             SMD3system.NotifyObservers();
         }
@@ -1995,9 +2003,9 @@ namespace SMD3_Software
         public void LoadStoredProject(string path)
         {
             XmlSerializer mySerializer = new XmlSerializer(typeof(SMD3system));
-            FileStream myFileStream = new FileStream(path, FileMode.Open, FileAccess.Read);
-            SMD3system = (SMD3system)mySerializer.Deserialize(myFileStream);
-            myFileStream.Close();
+            SMD3system storedSystem;
+            using (FileStream myFileStream = new FileStream(path, FileMode.Open, FileAccess.Read))
+                storedSystem = (SMD3system)mySerializer.Deserialize(myFileStream);
 
             //clear make sure MMotorControllerMotion and MStatus forms are not left open whilst the system forms are reset - will cause an error due to duplicate guids
             ProjectLoaded_MotorRunning_UserNotification = false;
@@ -2012,7 +2020,7 @@ namespace SMD3_Software
 
             // Rewiring moves the main-window observer from the previous system to the one just
             // read from the file.
-            WireUp(ControlMain, SMD3system);
+            WireUp(ControlMain, storedSystem);
 
 
 
@@ -2118,9 +2126,8 @@ namespace SMD3_Software
                 XmlSerializer mySerializer = new XmlSerializer(typeof(SMD3system));
                 // The file is read from LastProjectPath while the result is written to path. The
                 // two agree only because the one caller passes LastProjectPath.
-                FileStream myFileStream = new FileStream(Settings.Default.LastProjectPath, FileMode.Open, FileAccess.Read);
-                SMD3SystemStored = (SMD3system)mySerializer.Deserialize(myFileStream);
-                myFileStream.Close();
+                using (FileStream myFileStream = new FileStream(Settings.Default.LastProjectPath, FileMode.Open, FileAccess.Read))
+                    SMD3SystemStored = (SMD3system)mySerializer.Deserialize(myFileStream);
 
                 MemoryStream myStream = new MemoryStream();
                 dockPanel1.SaveAsXml(myStream, Encoding.Unicode);
@@ -2130,11 +2137,10 @@ namespace SMD3_Software
 
 
                 mySerializer = new XmlSerializer(typeof(SMD3system));
-                TextWriter writeFileStream = new StreamWriter(path);
+                using (TextWriter writeFileStream = new StreamWriter(path))
+                    mySerializer.Serialize(writeFileStream, SMD3SystemStored);
                 Settings.Default.LastProjectPath = path;
                 Settings.Default.Save();
-                mySerializer.Serialize(writeFileStream, SMD3SystemStored);
-                writeFileStream.Close();
             }
         }
 
@@ -2152,13 +2158,11 @@ namespace SMD3_Software
             SMD3system.ProjectName = Path.GetFileName(path);
 
             XmlSerializer mySerializer = new XmlSerializer(typeof(SMD3system));
-            TextWriter writeFileStream = new StreamWriter(path);
-            // LastProjectPath is updated before the write. If serializing throws, it already
-            // points at the new path.
+            using (TextWriter writeFileStream = new StreamWriter(path))
+                mySerializer.Serialize(writeFileStream, SMD3system);
+            // LastProjectPath is updated only once the file has been written.
             Settings.Default.LastProjectPath = path;
             Settings.Default.Save();
-            mySerializer.Serialize(writeFileStream, SMD3system);
-            writeFileStream.Close();
 
             Text = "SMD3 - " + Path.GetFileName(SMD3system.ProjectName);
 
@@ -2264,9 +2268,8 @@ namespace SMD3_Software
             if (File.Exists(Settings.Default.LastProjectPath))
             {
                 XmlSerializer mySerializer = new XmlSerializer(typeof(SMD3system));
-                FileStream myFileStream = new FileStream(Settings.Default.LastProjectPath, FileMode.Open, FileAccess.Read);
-                SMD3SystemStored = (SMD3system)mySerializer.Deserialize(myFileStream);
-                myFileStream.Close();
+                using (FileStream myFileStream = new FileStream(Settings.Default.LastProjectPath, FileMode.Open, FileAccess.Read))
+                    SMD3SystemStored = (SMD3system)mySerializer.Deserialize(myFileStream);
 
                 return SMD3system.CompareSystems(SMD3system, SMD3SystemStored);
             }
@@ -2514,16 +2517,12 @@ namespace SMD3_Software
                                         SaveFileDialog sfd = new SaveFileDialog();
                                         sfd.Filter = "Project Files | *.xml";
                                         sfd.DefaultExt = "xml";
-                                        // In this flow, cancelling the save dialog still goes on
-                                        // to clear and load, unlike OpenProject where cancelling
-                                        // aborts the action.
                                         if (sfd.ShowDialog() == DialogResult.OK)
                                         {
                                             SaveCurrentProject(sfd.FileName);
+                                            ClearCurrentProject();
+                                            LoadStoredProject(Settings.Default.RecentProjectPath1);
                                         }
-
-                                        ClearCurrentProject();
-                                        LoadStoredProject(Settings.Default.RecentProjectPath1);
                                     }
                                     else
                                     {
@@ -2574,7 +2573,10 @@ namespace SMD3_Software
                     }
                 }
             }
-            catch (InvalidOperationException) { }
+            catch (InvalidOperationException)
+            {
+                MessageBox.Show("Failed to open project", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
             SMD3system.NotifyObservers();
             SMD3system.NotifyObservers();
         }
@@ -2604,10 +2606,9 @@ namespace SMD3_Software
                                         if (sfd.ShowDialog() == DialogResult.OK)
                                         {
                                             SaveCurrentProject(sfd.FileName);
+                                            ClearCurrentProject();
+                                            LoadStoredProject(Settings.Default.RecentProjectPath2);
                                         }
-
-                                        ClearCurrentProject();
-                                        LoadStoredProject(Settings.Default.RecentProjectPath2);
                                     }
                                     else
                                     {
@@ -2658,7 +2659,10 @@ namespace SMD3_Software
                     }
                 }
             }
-            catch (InvalidOperationException) { }
+            catch (InvalidOperationException)
+            {
+                MessageBox.Show("Failed to open project", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
             SMD3system.NotifyObservers();
             SMD3system.NotifyObservers();
         }
@@ -2688,10 +2692,9 @@ namespace SMD3_Software
                                         if (sfd.ShowDialog() == DialogResult.OK)
                                         {
                                             SaveCurrentProject(sfd.FileName);
+                                            ClearCurrentProject();
+                                            LoadStoredProject(Settings.Default.RecentProjectPath3);
                                         }
-
-                                        ClearCurrentProject();
-                                        LoadStoredProject(Settings.Default.RecentProjectPath3);
                                     }
                                     else
                                     {
@@ -2742,7 +2745,10 @@ namespace SMD3_Software
                     }
                 }
             }
-            catch (InvalidOperationException) { }
+            catch (InvalidOperationException)
+            {
+                MessageBox.Show("Failed to open project", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
             SMD3system.NotifyObservers();
             SMD3system.NotifyObservers();
         }
@@ -2772,10 +2778,9 @@ namespace SMD3_Software
                                         if (sfd.ShowDialog() == DialogResult.OK)
                                         {
                                             SaveCurrentProject(sfd.FileName);
+                                            ClearCurrentProject();
+                                            LoadStoredProject(Settings.Default.RecentProjectPath4);
                                         }
-
-                                        ClearCurrentProject();
-                                        LoadStoredProject(Settings.Default.RecentProjectPath4);
                                     }
                                     else
                                     {
@@ -2826,7 +2831,10 @@ namespace SMD3_Software
                     }
                 }
             }
-            catch (InvalidOperationException) { }
+            catch (InvalidOperationException)
+            {
+                MessageBox.Show("Failed to open project", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
             SMD3system.NotifyObservers();
             SMD3system.NotifyObservers();
         }
@@ -2856,10 +2864,9 @@ namespace SMD3_Software
                                         if (sfd.ShowDialog() == DialogResult.OK)
                                         {
                                             SaveCurrentProject(sfd.FileName);
+                                            ClearCurrentProject();
+                                            LoadStoredProject(Settings.Default.RecentProjectPath5);
                                         }
-
-                                        ClearCurrentProject();
-                                        LoadStoredProject(Settings.Default.RecentProjectPath5);
                                     }
                                     else
                                     {
@@ -2910,7 +2917,10 @@ namespace SMD3_Software
                     }
                 }
             }
-            catch (InvalidOperationException) { }
+            catch (InvalidOperationException)
+            {
+                MessageBox.Show("Failed to open project", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
             SMD3system.NotifyObservers();
             SMD3system.NotifyObservers();
         }

@@ -15,6 +15,7 @@ namespace SMD3_Software
         public List<string> arrayPort = new List<string>();
 
         public BackgroundWorker bgw;
+        private bool restart;
         public PortSearch portSearch;
         public List<PortSearch> portSearches = new List<PortSearch>();
 
@@ -41,7 +42,7 @@ namespace SMD3_Software
             bgw = new BackgroundWorker();
             bgw.WorkerSupportsCancellation = true;
             bgw.DoWork += new DoWorkEventHandler(Bgw_DoWork);
-
+            bgw.RunWorkerCompleted += (s, e) => { if (restart) BgwStart(); };
         }
 
         /// <summary>
@@ -119,8 +120,12 @@ namespace SMD3_Software
             }
         }
 
+        /// <summary>
+        /// A start while a stopped loop still sleeps starts the loop again once it has ended.
+        /// </summary>
         public void BgwStart()
         {
+            restart = bgw.IsBusy && bgw.CancellationPending;
             if (!bgw.IsBusy)
                 bgw.RunWorkerAsync();
         }
@@ -130,6 +135,7 @@ namespace SMD3_Software
         /// </summary>
         public void BgwStop()
         {
+            restart = false;
             if (bgw.IsBusy)
                 bgw.CancelAsync();
         }

@@ -97,8 +97,8 @@ namespace SMD3_Software
         private void btnRemove_Click(object sender, EventArgs e)
         {
             // Removes the row that holds the first selected cell. The Count check avoids indexing
-            // an empty grid.
-            if (datagrid.Rows.Count > 0)
+            // an empty selection, as in an empty grid.
+            if (datagrid.SelectedCells.Count > 0)
                 datagrid.Rows.RemoveAt(datagrid.SelectedCells[0].RowIndex);
         }
 
