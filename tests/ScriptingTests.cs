@@ -59,7 +59,12 @@ namespace SMD3.Tests
         public void ABreakpointStopsAtItsLineUntilContinue()
         {
             using (var bench = new Bench(null))
+            using (var widgets = new WidgetsForm(bench.System))
             {
+                // The widgets window polls on while a run is held, also for a drive whose
+                // controller widget is not open.
+                bench.Device("Dummy0").ControllerFormActive = true;
+                widgets.Show();
                 ScriptEditorForm editor = bench.Open("Log('first');\nLog('second');\nLog('third');");
                 editor.ToggleBreakpoint(1);
                 bench.Scripting.Start();
@@ -67,6 +72,8 @@ namespace SMD3.Tests
                 Assert.True(WaitFor(() => bench.Scripting.DebuggingStatus() == Scripting.DebuggingStatus.On_Breakpoint));
                 Assert.Contains("first", bench.Output());
                 Assert.DoesNotContain("second", bench.Output());
+                Assert.False(WaitFor(() => !Field<System.ComponentModel.BackgroundWorker>(widgets, "bgw").IsBusy, 1));
+                widgets.Close();
 
                 bench.Scripting.Continue();
                 Assert.True(WaitFor(() => bench.Output().EndsWith("> ")));

@@ -2406,7 +2406,7 @@ namespace SMD3_Software
 							}
 						}
 					}
-					catch (Exception error) when (error is InvalidDataException || error is TimeoutException || error is InvalidOperationException || error is ArgumentOutOfRangeException || error is FormatException || !(error is System.IO.IOException || error is System.UnauthorizedAccessException || error is System.NullReferenceException))
+					catch (Exception error) when (error is InvalidDataException || error is TimeoutException || error is InvalidOperationException || error is ArgumentOutOfRangeException || error is FormatException || error != null)
 					{
 						// Failures are counted across passes. After more than three in a row (the
 						// fourth), the whole queue is dropped so that a command that keeps failing
