@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
@@ -72,7 +73,7 @@ namespace SMD3.Tests
                 Assert.True(WaitFor(() => bench.Scripting.DebuggingStatus() == Scripting.DebuggingStatus.On_Breakpoint));
                 Assert.Contains("first", bench.Output());
                 Assert.DoesNotContain("second", bench.Output());
-                Assert.False(WaitFor(() => !Field<System.ComponentModel.BackgroundWorker>(widgets, "bgw").IsBusy, 1));
+                Assert.False(WaitFor(() => !Field<BackgroundWorker>(widgets, "bgw").IsBusy, 1));
                 widgets.Close();
 
                 bench.Scripting.Continue();
@@ -118,8 +119,7 @@ namespace SMD3.Tests
                 ScriptEditorForm running = bench.Open("Log('first');\nLog('second');");
                 bench.Scripting.Start();
                 // No messages are pumped yet, so the run waits in its first call onto the forms.
-                while (bench.Scripting.DebuggingStatus() == Scripting.DebuggingStatus.Idle)
-                    Thread.Sleep(10);
+                Assert.True(SpinWait.SpinUntil(() => bench.Scripting.DebuggingStatus() != Scripting.DebuggingStatus.Idle, 20000));
 
                 running.Close();
                 other.ToggleBreakpoint(0);
