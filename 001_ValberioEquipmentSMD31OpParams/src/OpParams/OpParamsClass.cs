@@ -72,7 +72,7 @@ namespace Valberio.Equipment.SMD3_1.OpParams
 		public virtual JoystickModeClass JoystickMode { get; }
 		public virtual UseExternalEnableClass UseExternalEnable { get; }
 		public virtual SensorSelectClass SensorSelect { get; }
-		public virtual MotorTemperature.SensorSelectlass MotorTemperature { get; }
+		public virtual MotorTemperature.MotorTemperatureClass MotorTemperature { get; }
 		public virtual RunCurrent.RunCurrentClass RunCurrent { get; }
 		public virtual HoldCurrent.HoldCurrentClass HoldCurrent { get; }
 		public virtual PowerdownDelayClass PowerdownDelay { get; }
@@ -85,7 +85,7 @@ namespace Valberio.Equipment.SMD3_1.OpParams
 		#region Limit Switch Configuration
 		public virtual LimitsEnableClass LimitsEnable { get; }
 		public virtual LimitPositiveEnableClass LimitPositiveEnable { get; }
-		public virtual LimitnegativeEnableClass LimitNegativeEnable { get; }
+		public virtual LimitNegativeEnableClass LimitNegativeEnable { get; }
 		public virtual LimitsPolarityClass LimitsPolarity { get; }
 		public virtual LimitPositivePolarityClass LimitPositivePolarity { get; }
 		public virtual LimitNegativePolarityClass LimitNegativePolarity { get; }
@@ -189,7 +189,7 @@ namespace Valberio.Equipment.SMD3_1.OpParams
 			SensorSelect = new SensorSelectClass(this, sendReceiveMethod.Invoke, emulate);
 			// The MotorTemperature property holds this class, which reads the temperature value.
 			// The SensorSelect property is a different object with a different mnemonic.
-			MotorTemperature = new SensorSelectlass(this, sendReceiveMethod.Invoke, emulate);
+			MotorTemperature = new MotorTemperatureClass(this, sendReceiveMethod.Invoke, emulate);
       RunCurrent = new RunCurrent.RunCurrentClass(this, sendReceiveMethod.Invoke, emulate);
 			HoldCurrent = new HoldCurrent.HoldCurrentClass(this, sendReceiveMethod.Invoke, emulate);
 			PowerdownDelay = new PowerdownDelayClass(this, sendReceiveMethod.Invoke, emulate);
@@ -199,7 +199,7 @@ namespace Valberio.Equipment.SMD3_1.OpParams
 			BakeTemperature = new BakeTemperatureClass(this, sendReceiveMethod.Invoke, emulate);
 			LimitsEnable = new LimitsEnableClass(this, sendReceiveMethod.Invoke, emulate);
       LimitPositiveEnable = new LimitPositiveEnableClass(this, sendReceiveMethod.Invoke, emulate);
-      LimitNegativeEnable = new LimitnegativeEnableClass(this, sendReceiveMethod.Invoke, emulate);
+      LimitNegativeEnable = new LimitNegativeEnableClass(this, sendReceiveMethod.Invoke, emulate);
 			LimitPositivePolarity = new LimitPositivePolarityClass(this, sendReceiveMethod.Invoke, emulate);
 			LimitNegativePolarity = new LimitNegativePolarityClass(this, sendReceiveMethod.Invoke, emulate);
 			LimitsStopMode = new LimitsStopModeClass(this, sendReceiveMethod.Invoke, emulate);

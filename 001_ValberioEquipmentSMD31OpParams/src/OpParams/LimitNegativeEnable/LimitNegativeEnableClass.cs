@@ -3,7 +3,7 @@ namespace Valberio.Equipment.SMD3_1.OpParams.LimitNegativeEnable
     /// <summary>
     /// Boolean enable for the negative limit alone, alongside the combined "L" setting.
     /// </summary>
-    public class LimitnegativeEnableClass : OpParamsBoolReadWrite
+    public class LimitNegativeEnableClass : OpParamsBoolReadWrite
     {
         public override string Mnemonic { get { return "L-"; } }
 
@@ -17,7 +17,7 @@ namespace Valberio.Equipment.SMD3_1.OpParams.LimitNegativeEnable
 
         #endregion
 
-        public LimitnegativeEnableClass(OpParamsClass op, OpParamsBase<bool>.SendReceiveCallback sendReceiveMethod, bool emulate)
+        public LimitNegativeEnableClass(OpParamsClass op, OpParamsBase<bool>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)
         {
         }

@@ -3,7 +3,7 @@ namespace Valberio.Equipment.SMD3_1.OpParams.MotorTemperature
   /// <summary>
   /// Reads TMOT with bounds of −270 to 1260. An emulated device reports 70.
   /// </summary>
-  public class SensorSelectlass : OpParamsDoubleReadOnly
+  public class MotorTemperatureClass : OpParamsDoubleReadOnly
   {
     public override string Mnemonic => "TMOT";
 
@@ -13,7 +13,7 @@ namespace Valberio.Equipment.SMD3_1.OpParams.MotorTemperature
 
     protected override double EmulatedValueDefault => 70;
 
-    public SensorSelectlass(
+    public MotorTemperatureClass(
       OpParamsClass op,
       SendReceiveCallback sendReceiveMethod,
       bool emulate)
