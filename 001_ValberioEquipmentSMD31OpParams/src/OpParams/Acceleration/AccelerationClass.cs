@@ -9,8 +9,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.Acceleration
     {
         public override string Mnemonic { get { return "AMAX"; } }
 
-        #region Methods
-
         protected override double MaximumValue
         {
             // (2^16 − 1) × 65.48361853 = 65535 × 65.48361853, about 4291469.
@@ -27,8 +25,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.Acceleration
             // Emulated acceleration of 100, matching the emulated deceleration.
             get { return 100.0; }
         }
-
-        #endregion
 
         public AccelerationClass(OpParamsClass op, OpParamsBase<double>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

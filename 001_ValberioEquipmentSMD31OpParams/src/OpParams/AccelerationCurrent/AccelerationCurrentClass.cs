@@ -7,8 +7,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.AccelerationCurrent
     {
         public override string Mnemonic { get { return "IA"; } }
 
-        #region Methods
-
         protected override double MaximumValue
         {
             // Same ceiling as IR and IH. Change the three together.
@@ -25,8 +23,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.AccelerationCurrent
             // Emulated acceleration current matches the emulated run current of 1.
             get { return 1; }
         }
-
-        #endregion
 
         public AccelerationCurrentClass(OpParamsClass op, OpParamsBase<double>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

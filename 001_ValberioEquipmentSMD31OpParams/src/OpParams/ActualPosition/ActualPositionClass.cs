@@ -9,8 +9,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.ActualPosition
     {
         public override string Mnemonic { get { return "PACT"; } }
 
-        #region Methods
-
         protected override double MaximumValue
         {
             // 2^23 − 1 = 8388607.
@@ -27,8 +25,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.ActualPosition
         {
             get { return 0; }
         }
-
-        #endregion
 
         public ActualPositionClass(OpParamsClass op, OpParamsBase<double>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

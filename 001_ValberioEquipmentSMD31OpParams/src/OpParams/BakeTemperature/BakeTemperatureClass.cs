@@ -7,8 +7,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.BakeTemperature
     {
         public override string Mnemonic { get { return "BAKET"; } }
 
-        #region Methods
-
         protected override int MaximumValue
         {
             // Upper bound of 200. The emulated default sits exactly at this limit.
@@ -25,8 +23,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.BakeTemperature
             // Emulated default equals the maximum, so an emulated value is always valid.
             get { return 200; }
         }
-
-        #endregion
 
         public BakeTemperatureClass(OpParamsClass op, OpParamsBase<int>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

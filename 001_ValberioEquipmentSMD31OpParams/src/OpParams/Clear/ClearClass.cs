@@ -7,15 +7,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams.Clear
     {
         public override string Mnemonic { get { return "CLR"; } }
 
-        #region Methods
-
         protected override int EmulatedValueDefault
         {
             // Placeholder emulated value, because no argument is sent.
             get { return 1; }
         }
-
-        #endregion
 
         public ClearClass(OpParamsClass op, OpParamsBase<int>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

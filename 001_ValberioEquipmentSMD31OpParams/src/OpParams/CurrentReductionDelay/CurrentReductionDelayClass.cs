@@ -7,8 +7,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.CurrentReductionDelay
     {
         public override string Mnemonic { get { return "IHD"; } }
 
-        #region Methods
-
         protected override double MaximumValue
         {
             // Upper bound is an unexplained constant. Keep it in step with the drive.
@@ -25,8 +23,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.CurrentReductionDelay
             // Emulated delay of 10 lies within the 0–327 range.
             get { return 10; }
         }
-
-        #endregion
 
         public CurrentReductionDelayClass(OpParamsClass op, OpParamsBase<double>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

@@ -9,8 +9,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.Deceleration
     {
         public override string Mnemonic { get { return "DMAX"; } }
 
-        #region Methods
-
         protected override double MaximumValue
         {
             // 65535 scaled by 65.48361853 gives about 4291469. Keep this identical to AMAX.
@@ -27,8 +25,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.Deceleration
             // Emulated deceleration of 100, far below the maximum.
             get { return 100.0; }
         }
-
-        #endregion
 
         public DecelerationClass(OpParamsClass op, OpParamsBase<double>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

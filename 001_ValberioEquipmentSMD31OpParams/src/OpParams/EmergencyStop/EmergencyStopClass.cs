@@ -7,15 +7,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams.EmergencyStop
     {
         public override string Mnemonic { get { return "ESTOP"; } }
 
-        #region Methods
-
         protected override int EmulatedValueDefault
         {
             // Emulated value is unused, because the command carries no argument.
             get { return 0; }
         }
-
-        #endregion
 
         public EmergencyStopClass(OpParamsClass op, OpParamsBase<int>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

@@ -7,15 +7,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams.FactoryReset
     {
         public override string Mnemonic { get { return "LOADFD"; } }
 
-        #region Methods
-
         protected override int EmulatedValueDefault
         {
             // Placeholder emulated value, because no argument is sent.
             get { return 1; }
         }
-
-        #endregion
 
         public FactoryResetClass(OpParamsClass op, OpParamsBase<int>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

@@ -8,8 +8,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.FirmwareVersion
     {
         public override string Mnemonic { get { return "FW"; } }
 
-        #region Methods
-
         protected override double MinimumValue
         {
             get { return 0; }
@@ -26,8 +24,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.FirmwareVersion
             // Emulated firmware version reported when there is no hardware.
             get { return 100.1; }
         }
-
-        #endregion
 
         public FirmwareVersionClass(OpParamsClass op, OpParamsBase<double>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

@@ -7,15 +7,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams.FreeWheel
     {
         public override string Mnemonic { get { return "F"; } }
 
-        #region Methods
-
         protected override Freewheel EmulatedValueDefault
         {
             // Emulated default is normal operation.
             get { return Freewheel.NormalOperation; }
         }
-
-        #endregion
 
         public FreewheelClass(OpParamsClass op, OpParamsBase<Freewheel>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

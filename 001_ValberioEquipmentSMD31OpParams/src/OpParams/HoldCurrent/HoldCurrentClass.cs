@@ -7,8 +7,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.HoldCurrent
     {
         public override string Mnemonic { get { return "IH"; } }
 
-        #region Methods
-
         protected override double MaximumValue
         {
             // Same ceiling as IR and IA.
@@ -25,8 +23,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.HoldCurrent
             // Emulated hold current of 0.1, a tenth of the emulated run current.
             get { return 0.1; }
         }
-
-        #endregion
 
         public HoldCurrentClass(OpParamsClass op, OpParamsBase<double>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

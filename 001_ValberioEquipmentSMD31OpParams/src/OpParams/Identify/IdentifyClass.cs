@@ -7,15 +7,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams.Identify
     {
         public override string Mnemonic { get { return "IDENT"; } }
 
-        #region Methods
-
         protected override bool EmulatedValueDefault
         {
             // Emulated default is off.
             get { return false; }
         }
-
-        #endregion
 
         public IdentifyClass(OpParamsClass op, OpParamsBase<bool>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

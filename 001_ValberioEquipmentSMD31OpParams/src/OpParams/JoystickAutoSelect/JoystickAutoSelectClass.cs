@@ -7,15 +7,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams.JoystickAutoSelect
     {
         public override string Mnemonic { get { return "AUTOJS"; } }
 
-        #region Methods
-
         protected override bool EmulatedValueDefault
         {
             // Emulated default is off.
             get { return false; }
         }
-
-        #endregion
 
         public JoystickAutoSelectClass(OpParamsClass op, OpParamsBase<bool>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

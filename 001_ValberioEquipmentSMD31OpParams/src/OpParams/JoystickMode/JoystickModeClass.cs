@@ -7,15 +7,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams.JoystickMode
     {
         public override string Mnemonic { get { return "JSMODE"; } }
 
-        #region Methods
-
         protected override Jsmode EmulatedValueDefault
         {
             // Emulated default is continuous joystick motion.
             get { return Jsmode.Continuous; }
         }
-
-        #endregion
 
         public JoystickModeClass(OpParamsClass op, OpParamsBase<Jsmode>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

@@ -7,15 +7,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams.LimitNegativeEnable
     {
         public override string Mnemonic { get { return "L-"; } }
 
-        #region Methods
-
         protected override bool EmulatedValueDefault
         {
             // Disabled by default, consistent with L and L+.
             get { return false; }
         }
-
-        #endregion
 
         public LimitNegativeEnableClass(OpParamsClass op, OpParamsBase<bool>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

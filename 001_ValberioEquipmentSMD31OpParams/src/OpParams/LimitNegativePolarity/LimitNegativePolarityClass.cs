@@ -7,15 +7,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams.LimitNegativePolarity
     {
         public override string Mnemonic { get { return "LP-"; } }
 
-        #region Methods
-
         protected override Polarity EmulatedValueDefault
         {
             // Active high by default, the same as LP and LP+, so emulated limits agree.
             get { return Polarity.ActiveHigh; }
         }
-
-        #endregion
 
         public LimitNegativePolarityClass(OpParamsClass op, OpParamsBase<Polarity>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

@@ -7,15 +7,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams.LimitPositivePolarity
     {
         public override string Mnemonic { get { return "LP+"; } }
 
-        #region Methods
-
         protected override Polarity EmulatedValueDefault
         {
             // Active high by default, the same as LP and LP-.
             get { return Polarity.ActiveHigh; }
         }
-
-        #endregion
 
         public LimitPositivePolarityClass(OpParamsClass op, OpParamsBase<Polarity>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

@@ -8,15 +8,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams.LimitsEnable
     {
         public override string Mnemonic { get { return "L"; } }
 
-        #region Methods
-
         protected override bool EmulatedValueDefault
         {
             // Emulated default has the limits disabled.
             get { return false; }
         }
-
-        #endregion
 
         public LimitsEnableClass(OpParamsClass op, OpParamsBase<bool>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

@@ -8,15 +8,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams.LimitsPolarity
     {
         public override string Mnemonic { get { return "LP"; } }
 
-        #region Methods
-
         protected override Polarity EmulatedValueDefault
         {
             // Emulated default is active high, matching the per-side defaults.
             get { return Polarity.ActiveHigh; }
         }
-
-        #endregion
 
         public LimitsPolarityClass(OpParamsClass op, OpParamsBase<Polarity>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

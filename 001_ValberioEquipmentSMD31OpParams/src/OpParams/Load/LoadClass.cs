@@ -7,15 +7,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams.Load
     {
         public override string Mnemonic { get { return "LOAD"; } }
 
-        #region Methods
-
         protected override int EmulatedValueDefault
         {
             // Emulated value is unused as an argument, because the command carries none.
             get { return 1; }
         }
-
-        #endregion
 
         public LoadClass(OpParamsClass op, OpParamsBase<int>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

@@ -7,15 +7,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams.MOde
     {
         public override string Mnemonic { get { return "MODE"; } }
 
-        #region Methods
-
         protected override Mode EmulatedValueDefault
         {
             // Emulating starts in remote mode, so remote-only commands work without hardware.
             get { return Mode.Remote; }
         }
-
-        #endregion
 
         public ModeClass(OpParamsClass op, OpParamsBase<Mode>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

@@ -10,8 +10,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.MoveAbsolute
     {
         public override string Mnemonic { get { return "RUNA"; } }
 
-        #region Methods
-
         protected override int MaximumValue
         {
             // 2^23 − 1 is exact in a double, so Convert.ToInt32 gives exactly 8388607 with no
@@ -30,8 +28,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.MoveAbsolute
             // Value used when emulating instead of talking to the drive.
             get { return 1; }
         }
-
-        #endregion
 
         public MoveAbsoluteClass(OpParamsClass op, OpParamsBase<int>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

@@ -7,8 +7,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.PowerdownDelay
     {
         public override string Mnemonic { get { return "PDDEL"; } }
 
-        #region Methods
-
         protected override double MaximumValue
         {
             // Upper bound is an unexplained constant. Keep it in sync with the drive rather than
@@ -26,8 +24,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.PowerdownDelay
             // Emulated default of 10 lies inside the 0–5570 range.
             get { return 10.0; }
         }
-
-        #endregion
 
         public PowerdownDelayClass(OpParamsClass op, OpParamsBase<double>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

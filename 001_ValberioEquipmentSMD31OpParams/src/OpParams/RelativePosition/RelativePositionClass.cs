@@ -9,8 +9,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.RelativePosition
     {
         public override string Mnemonic { get { return "PREL"; } }
 
-        #region Methods
-
         protected override double MaximumValue
         {
             // 2^23 − 1 = 8388607.
@@ -28,8 +26,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.RelativePosition
         {
             get { return 0; }
         }
-
-        #endregion
 
         public RelativePositionClass(OpParamsClass op, OpParamsBase<double>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

@@ -7,15 +7,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams.Resolution
     {
         public override string Mnemonic { get { return "RES"; } }
 
-        #region Methods
-
         protected override Res EmulatedValueDefault
         {
             // Emulated default is the finest resolution, Res value 256.
             get { return Res.MicroStep256; }
         }
-
-        #endregion
 
         public ResolutionClass(OpParamsClass op, OpParamsBase<Res>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

@@ -7,8 +7,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.RunCurrent
     {
         public override string Mnemonic { get { return "IR"; } }
 
-        #region Methods
-
         protected override double MaximumValue
         {
             // Shared current ceiling. Change IA, IH and IR together.
@@ -25,8 +23,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams.RunCurrent
             // Emulated run current of 1 is just below the 1.044 ceiling.
             get { return 1; }
         }
-
-        #endregion
 
         public RunCurrentClass(OpParamsClass op, OpParamsBase<double>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

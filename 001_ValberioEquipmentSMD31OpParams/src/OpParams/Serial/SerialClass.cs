@@ -7,15 +7,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams.Serial
     {
         public override string Mnemonic { get { return "SER"; } }
 
-        #region Methods
-
         protected override string EmulatedValueDefault
         {
             // Placeholder serial returned when emulating.
             get { return "00000-000"; }
         }
-
-        #endregion
 
         public SerialClass(OpParamsClass op, OpParamsBase<string>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

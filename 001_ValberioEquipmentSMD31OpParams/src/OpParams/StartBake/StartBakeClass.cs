@@ -7,15 +7,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams.StartBake
     {
         public override string Mnemonic { get { return "RUNB"; } }
 
-        #region Methods
-
         protected override int EmulatedValueDefault
         {
             // Emulated value has no argument meaning for a no-argument command.
             get { return 0; }
         }
-
-        #endregion
 
         public StartBakeClass(OpParamsClass op, OpParamsBase<int>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

@@ -7,15 +7,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams.StartHome
     {
         public override string Mnemonic { get { return "RUNH"; } }
 
-        #region Methods
-
         protected override string EmulatedValueDefault
         {
             // Emulated argument is "+". The other accepted strings are not defined here.
             get { return "+"; }
         }
-
-        #endregion
 
         public StartHomeClass(OpParamsClass op, OpParamsBase<string>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

@@ -7,15 +7,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams.StepEdge
     {
         public override string Mnemonic { get { return "EDGE"; } }
 
-        #region Methods
-
         protected override Edge EmulatedValueDefault
         {
             // Emulated default is rising-edge stepping.
             get { return Edge.Rising; }
         }
-
-        #endregion
 
         public StepEdgeClass(OpParamsClass op, OpParamsBase<Edge>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

@@ -7,15 +7,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams.StepInterpolation
     {
         public override string Mnemonic { get { return "INTERP"; } }
 
-        #region Methods
-
         protected override Interp EmulatedValueDefault
         {
             // Emulated default is normal, with no interpolation.
             get { return Interp.Normal; }
         }
-
-        #endregion
 
         public StepInterpolationClass(OpParamsClass op, OpParamsBase<Interp>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)

@@ -7,15 +7,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams.UseExternalEnable
     {
         public override string Mnemonic { get { return "EXTEN"; } }
 
-        #region Methods
-
         protected override bool EmulatedValueDefault
         {
             // Emulated default is off, so the external enable input is not used.
             get { return false; }
         }
-
-        #endregion
 
         public UseExternalEnableClass(OpParamsClass op, OpParamsBase<bool>.SendReceiveCallback sendReceiveMethod, bool emulate)
             : base(op, sendReceiveMethod, emulate)
