@@ -72,10 +72,8 @@ namespace Valberio.Equipment.SMD3_1
             else
                 command = mnemonic + "," + string.Join(",", arguments);  // Add arguments if specified
 
-            string[] readResponse = null;
-
             sp.WriteLine(command);
-            readResponse = sp.ReadLine().Split(',');
+            string[] readResponse = sp.ReadLine().Split(',');
             // A reply with fewer than two fields cannot carry both flag words.
             if (readResponse.Length < 2)
                 throw new System.IO.InvalidDataException(string.Join(",", readResponse));

@@ -166,7 +166,7 @@ namespace Valberio.Equipment.SMD3_1.OpParams
 			else
 			{
 				// Throws IndexOutOfRangeException if the reply is empty.
-				return Convert.ToString(SendReceive()[0]);
+				return SendReceive()[0];
 			}
 		}
 	}
@@ -211,7 +211,7 @@ namespace Valberio.Equipment.SMD3_1.OpParams
 			}
 			else
 			{
-				return Convert.ToString(SendReceive()[0]);
+				return SendReceive()[0];
 			}
 				
 			

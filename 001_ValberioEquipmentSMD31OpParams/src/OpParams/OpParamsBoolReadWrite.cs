@@ -34,13 +34,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams
             if (EmulationMode) return EmulatedValue;
             else
             {
-                bool returnValue;
                 string[] readResponse = SendReceive();
                 if (readResponse[0].Contains("ERR"))
                     throw new InvalidDataException(string.Join(",", readResponse));
                 // Any nonzero integer reads as true; a non-integer reply throws FormatException.
-                returnValue = Convert.ToBoolean(Convert.ToInt32(readResponse[0]));
-                return returnValue;
+                return Convert.ToBoolean(Convert.ToInt32(readResponse[0]));
             }
         }
     }

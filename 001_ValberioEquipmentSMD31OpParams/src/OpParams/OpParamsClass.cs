@@ -231,7 +231,7 @@ namespace Valberio.Equipment.SMD3_1.OpParams
 			StartHome = new StartHomeClass(this, sendReceiveMethod.Invoke, emulate);
 			QuickStop = new QuickStopClass(this, sendReceiveMethod.Invoke, emulate);
 			FactoryReset = new FactoryResetClass(this, sendReceiveMethod.Invoke, emulate);
-			// LimitsPolarity is created last, away from the other limit settings. Nothing depends
+			// LimitsPolarity is created late, away from the other limit settings. Nothing depends
 			// on that order.
 			LimitsPolarity = new LimitsPolarityClass(this, sendReceiveMethod.Invoke, emulate);
 			FirmwareVersion = new FirmwareVersionClass(this, sendReceiveMethod.Invoke, emulate);

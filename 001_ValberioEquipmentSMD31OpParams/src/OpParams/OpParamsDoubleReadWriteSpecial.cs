@@ -77,9 +77,8 @@ namespace Valberio.Equipment.SMD3_1.OpParams
         {
             if (EmulationMode)
             {
-                double emulatedReturnValue = EmulatedValue;
                 user = EmulatedValue;
-                return emulatedReturnValue;
+                return EmulatedValue;
             }
 
             string[] readResponse = SendReceive();
