@@ -21,7 +21,7 @@ namespace Valberio.Extensions
         /// Values below the threshold use format1 and the rest use format2. NaN compares false, so
         /// it takes format2.
         /// </summary>
-        public static string ToStringDymanicFormat(this double val, double threshold, string format1, string format2)
+        public static string ToStringDynamicFormat(this double val, double threshold, string format1, string format2)
         {
             if (val < threshold)
             {
@@ -103,15 +103,15 @@ namespace Valberio.Extensions
             return pwr;
         }
 
-        private static double[] n2pAdjust(double pwr, double dPw)
+        private static double[] n2pAdjust(double pwr, double step)
         {
             double[] pwrs = new double[2] { 0, 0 };
             // Floor division groups powers into steps. For example, a power of -4 with step 3
             // gives -6 and -3.
-            double pwr1 = Math.Floor(n2pPower(pwr) / dPw);
+            double pwr1 = Math.Floor(n2pPower(pwr) / step);
             {
-                pwrs[0] = dPw * pwr1;
-                pwrs[1] = dPw * (pwr1 + 1.0);
+                pwrs[0] = step * pwr1;
+                pwrs[1] = step * (pwr1 + 1.0);
             }
             return pwrs;
         }
