@@ -4,8 +4,6 @@ using Valberio.Equipment.SMD3_1;
 
 namespace SMD3_Software
 {
-    #region  Communication Port SMD3
-
     /// <summary>
     /// Kind of a log entry written to the command line.
     /// </summary>
@@ -39,6 +37,9 @@ namespace SMD3_Software
             _entry = entry;
         }
     }
+
+    #region  Communication Port SMD3
+
     public class ComPortSMD3
     {
         public string Serial
