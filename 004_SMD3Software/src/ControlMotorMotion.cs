@@ -85,7 +85,7 @@ namespace SMD3_Software
 
         public void requestClearFaults()
         {
-            _SMD3system.ClearSMD3();
+            _SMD3system.ClearFaultsAllSMD3();
         }
     }
 }

@@ -45,12 +45,12 @@ namespace SMD3_Software
 		private const double MaxCurrent = 1.044;
 		private const double Fclk = 12000000;
 
-		bool scripringInstrunctionInQueue;
+		bool scriptingInstructionInQueue;
 		[XmlIgnore, Browsable(false)]
-		public bool ScripringInstrunctionInQueue
+		public bool ScriptingInstructionInQueue
 		{
-			get { return scripringInstrunctionInQueue; }
-			set { scripringInstrunctionInQueue = value; }
+			get { return scriptingInstructionInQueue; }
+			set { scriptingInstructionInQueue = value; }
 		}
 
 
@@ -2080,13 +2080,13 @@ namespace SMD3_Software
 		{
 			q.Enqueue(delegate ()
 			{
-				ScripringInstrunctionInQueue = false;
+				ScriptingInstructionInQueue = false;
 			});
 		}
 
 		public void BusyForNextScriptingInstruction()
 		{
-			ScripringInstrunctionInQueue = true;
+			ScriptingInstructionInQueue = true;
 		}
 
 		public void QueueFlags()
@@ -2105,17 +2105,17 @@ namespace SMD3_Software
 		//*****************************************
 		private ConcurrentQueue<Action> q;
 		private System.ComponentModel.BackgroundWorker bgw;
-		private PrecisionStopwatch stopwatch1;
-		private PrecisionStopwatch stopwatch2;
+		private PrecisionStopwatch temperatureStopwatch;
+		private PrecisionStopwatch motionStopwatch;
 		int ReadSMDTry;
 		public SMD3model()
 		{
 			smd3API = new SMD3();
 			q = new ConcurrentQueue<Action>();
-			stopwatch1 = new PrecisionStopwatch();
-			stopwatch1.Start();
-			stopwatch2 = new PrecisionStopwatch();
-			stopwatch2.Start();
+			temperatureStopwatch = new PrecisionStopwatch();
+			temperatureStopwatch.Start();
+			motionStopwatch = new PrecisionStopwatch();
+			motionStopwatch.Start();
 			bgw = new System.ComponentModel.BackgroundWorker();
 			bgw.WorkerSupportsCancellation = true;
 			bgw.DoWork += new DoWorkEventHandler(Bgw_DoWork);
@@ -2133,12 +2133,12 @@ namespace SMD3_Software
 			smd3API = new SMD3();
 			q = new ConcurrentQueue<Action>();
 			bgw = new System.ComponentModel.BackgroundWorker();
-			stopwatch1 = new PrecisionStopwatch();
-			stopwatch2 = new PrecisionStopwatch();
+			temperatureStopwatch = new PrecisionStopwatch();
+			motionStopwatch = new PrecisionStopwatch();
 			bgw.WorkerSupportsCancellation = true;
 			bgw.DoWork += new DoWorkEventHandler(Bgw_DoWork);
-			stopwatch1.Start();
-			stopwatch2.Start();
+			temperatureStopwatch.Start();
+			motionStopwatch.Start();
 			BgwStart();
 		}
 
@@ -2153,13 +2153,13 @@ namespace SMD3_Software
 			smd3API = new SMD3();
 			q = new ConcurrentQueue<Action>();
 			bgw = new System.ComponentModel.BackgroundWorker();
-			stopwatch1 = new PrecisionStopwatch();
-			stopwatch2 = new PrecisionStopwatch();
+			temperatureStopwatch = new PrecisionStopwatch();
+			motionStopwatch = new PrecisionStopwatch();
 			bgw.WorkerSupportsCancellation = true;
 			bgw.DoWork += new DoWorkEventHandler(Bgw_DoWork);
 			BgwStart();
-			stopwatch1.Start();
-			stopwatch2.Start();
+			temperatureStopwatch.Start();
+			motionStopwatch.Start();
 			standbyStatusFlag = true;
 		}
 
@@ -2267,19 +2267,19 @@ namespace SMD3_Software
 						if (smd3Connected)
 						{
 							//Temperature measurements are started by the SMD3 hardware every 1s, we need to read the temperature every 1 second
-							if (stopwatch1.Lap().ElapsedTotal > 1.0)
+							if (temperatureStopwatch.Lap().ElapsedTotal > 1.0)
 							{
 								ReadTemperature();
-								stopwatch1.Start();
+								temperatureStopwatch.Start();
 							}
 
 							//Read the speed and position every 100ms
 							//Starting a bakeoperation freezes positioning values for a while, using a timer allows positioning to finish and then we poll the positions so that we don't get any exceptions
-							if (stopwatch2.Lap().ElapsedTotal > amax_min)
+							if (motionStopwatch.Lap().ElapsedTotal > amax_min)
 							{
 								ReadVelocity();
 								ReadPosition();
-								stopwatch2.Start();
+								motionStopwatch.Start();
 							}
 							if (q.IsEmpty == false)
 							{

@@ -582,7 +582,7 @@ namespace SMD3_Software
         /// <summary>
         /// Clear fault all Smd3 devices
         /// </summary>
-        public void ClearSMD3()
+        public void ClearFaultsAllSMD3()
         {
             foreach (var item in smd3Array)
             {
@@ -646,7 +646,7 @@ namespace SMD3_Software
             smd3.ReadTemperature();
         }
 
-        public void ResetOufofSyncSMD3()
+        public void ResetOutOfSyncSMD3()
         {
             foreach (var item in smd3Array)
             {

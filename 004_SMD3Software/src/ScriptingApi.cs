@@ -37,13 +37,13 @@ namespace SMD3_Software
         {
             // Polls every millisecond rather than blocking, so an instruction already in flight on
             // the same driver completes before the next one starts.
-            while (smd3.ScripringInstrunctionInQueue)
+            while (smd3.ScriptingInstructionInQueue)
             {
                 Thread.Sleep(1);
             }
 
             // Busy must be set before the action and ready after it, even when the action
-            // throws. Code that spins on ScripringInstrunctionInQueue then sees the action's
+            // throws. Code that spins on ScriptingInstructionInQueue then sees the action's
             // effects, such as refreshed flags, only once the action is done.
             smd3.BusyForNextScriptingInstruction();
             try
@@ -442,7 +442,7 @@ namespace SMD3_Software
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                while (smd3System.smd3SelectedArray[i].ScripringInstrunctionInQueue) ;
+                while (smd3System.smd3SelectedArray[i].ScriptingInstructionInQueue) ;
                 // Loading is refused unless the driver reports standby. Drivers earlier in the
                 // selection have already been loaded when a later one throws.
                 if (!smd3System.smd3SelectedArray[i].standbyStatusFlag)
@@ -493,7 +493,7 @@ namespace SMD3_Software
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                while (smd3System.smd3SelectedArray[i].ScripringInstrunctionInQueue) ;
+                while (smd3System.smd3SelectedArray[i].ScriptingInstructionInQueue) ;
                 if (!smd3System.smd3SelectedArray[i].standbyStatusFlag)
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -1 Stop motor first");
@@ -568,7 +568,7 @@ namespace SMD3_Software
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                while (smd3System.smd3SelectedArray[i].ScripringInstrunctionInQueue) ;
+                while (smd3System.smd3SelectedArray[i].ScriptingInstructionInQueue) ;
                 // The mode may change only while the driver is in standby. The check uses flags
                 // refreshed just above.
                 if (!smd3System.smd3SelectedArray[i].standbyStatusFlag)
@@ -626,7 +626,7 @@ namespace SMD3_Software
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                while (smd3System.smd3SelectedArray[i].ScripringInstrunctionInQueue) ;
+                while (smd3System.smd3SelectedArray[i].ScriptingInstructionInQueue) ;
                 if (!smd3System.smd3SelectedArray[i].standbyStatusFlag)
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -1 Stop motor first");
@@ -1202,7 +1202,7 @@ namespace SMD3_Software
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                while (smd3System.smd3SelectedArray[i].ScripringInstrunctionInQueue) ;
+                while (smd3System.smd3SelectedArray[i].ScriptingInstructionInQueue) ;
                 // Motion requires a driver with no fault and in POSITION mode. Both checks use the
                 // flags refreshed just above. A later driver failing a check throws after earlier
                 // drivers have already started moving.
@@ -1246,7 +1246,7 @@ namespace SMD3_Software
                 });
                 // Waits with a 1 ms sleep for the flag refresh to complete before the fault and
                 // mode checks.
-                while (smd3System.smd3SelectedArray[i].ScripringInstrunctionInQueue)
+                while (smd3System.smd3SelectedArray[i].ScriptingInstructionInQueue)
                 {
                     Thread.Sleep(1);
                 }
@@ -1287,7 +1287,7 @@ namespace SMD3_Software
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                while (smd3System.smd3SelectedArray[i].ScripringInstrunctionInQueue) ;
+                while (smd3System.smd3SelectedArray[i].ScriptingInstructionInQueue) ;
                 if (smd3System.smd3SelectedArray[i].GetFault())
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -7 Not possibile when motor disabled");
@@ -1325,7 +1325,7 @@ namespace SMD3_Software
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                while (smd3System.smd3SelectedArray[i].ScripringInstrunctionInQueue) ;
+                while (smd3System.smd3SelectedArray[i].ScriptingInstructionInQueue) ;
                 if (smd3System.smd3SelectedArray[i].GetFault())
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -7 Not possibile when motor disabled");
@@ -1364,7 +1364,7 @@ namespace SMD3_Software
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                while (smd3System.smd3SelectedArray[i].ScripringInstrunctionInQueue) ;
+                while (smd3System.smd3SelectedArray[i].ScriptingInstructionInQueue) ;
                 if (smd3System.smd3SelectedArray[i].GetFault())
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -7 Not possibile when motor disabled");
@@ -1782,7 +1782,7 @@ namespace SMD3_Software
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                while (smd3System.smd3SelectedArray[i].ScripringInstrunctionInQueue) ;
+                while (smd3System.smd3SelectedArray[i].ScriptingInstructionInQueue) ;
                 if (!smd3System.smd3SelectedArray[i].standbyStatusFlag)
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -1 Stop motor first");
@@ -2350,7 +2350,7 @@ namespace SMD3_Software
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                while (smd3System.smd3SelectedArray[i].ScripringInstrunctionInQueue) ;
+                while (smd3System.smd3SelectedArray[i].ScriptingInstructionInQueue) ;
 
                 if (!smd3System.smd3SelectedArray[i].standbyStatusFlag)
                 {
@@ -2407,7 +2407,7 @@ namespace SMD3_Software
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                while (smd3System.smd3SelectedArray[i].ScripringInstrunctionInQueue) ;
+                while (smd3System.smd3SelectedArray[i].ScriptingInstructionInQueue) ;
                 if (!smd3System.smd3SelectedArray[i].standbyStatusFlag)
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -1 Stop motor first");
@@ -2536,7 +2536,7 @@ namespace SMD3_Software
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                while (smd3System.smd3SelectedArray[i].ScripringInstrunctionInQueue) ;
+                while (smd3System.smd3SelectedArray[i].ScriptingInstructionInQueue) ;
                 // The step edge can be set only in STEP mode. The mode is read after the flag
                 // refresh above.
                 if (smd3System.smd3SelectedArray[i].mode != Valberio.Equipment.SMD3_1.Mode.StepDir)

@@ -2153,7 +2153,7 @@ namespace SMD3_Software
         {
             SaveLayout();
 
-            SMD3system.ResetOufofSyncSMD3();
+            SMD3system.ResetOutOfSyncSMD3();
 
             SMD3system.ProjectName = Path.GetFileName(path);
 
@@ -3208,7 +3208,7 @@ namespace SMD3_Software
 
         private void FaultsClearTool_Click(object sender, EventArgs e)
         {
-            SMD3system.ClearSMD3();
+            SMD3system.ClearFaultsAllSMD3();
         }
 
 
