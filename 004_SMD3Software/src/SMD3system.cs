@@ -52,7 +52,7 @@ namespace SMD3_Software
         /// </summary>
         public bool ControllerSystemFormActive;
 
-        //, Project properties
+        // Project properties
         public string SystemName;
         public string ProjectName;
 
@@ -250,33 +250,32 @@ namespace SMD3_Software
             // async void: callers cannot await this or catch its exceptions, and ConnectAllSMD3
             // runs only after every ping has finished.
             string[] ports = System.IO.Ports.SerialPort.GetPortNames().Distinct().ToArray();
-            var springPorts = new System.Collections.Generic.List<string>();
+            var comPorts = new System.Collections.Generic.List<string>();
 
             foreach (var item in ports)
             {
                 // Only COM ports are probed, in sorted order.
                 if (item.Contains("COM"))
                 {
-                    springPorts.Add(item);
+                    comPorts.Add(item);
                 }
             }
 
-            springPorts.Sort();
+            comPorts.Sort();
             var tasks = new List<System.Threading.Tasks.Task<string>>();
 
-            // One ping task per port, all started at once, so tasks[i] matches springPorts[i].
+            // One ping task per port, all started at once, so tasks[i] matches comPorts[i].
             // That index match is what lets a reply be mapped back to its port.
-            foreach (var item in springPorts)
+            foreach (var item in comPorts)
             {
-                var task1 = new ComPortSMD3();
-                var task2 = task1.AsyncPing(item);
+                var comPortSMD3 = new ComPortSMD3();
 
-                tasks.Add(task2);
+                tasks.Add(comPortSMD3.AsyncPing(item));
             }
 
-            foreach (var task2 in tasks)
+            foreach (var task in tasks)
             {
-                var result = await task2;
+                var result = await task;
 
                 // An empty result means no device answered on that port. A reply is applied only
                 // when its serial number matches a device already in the array, and only the first
@@ -289,8 +288,8 @@ namespace SMD3_Software
                         {
                             // IndexOf finds this task's position, which equals the port index
                             // because both lists share the same order.
-                            var index = tasks.IndexOf(task2);
-                            smd3model.comPort = springPorts[index];
+                            var index = tasks.IndexOf(task);
+                            smd3model.comPort = comPorts[index];
                             break;
                         }
                     }
@@ -321,7 +320,7 @@ namespace SMD3_Software
         public void SetMotionTypeSystem(SMD3model.MotionType motion, SMD3model smd)
         {
             // A null smd applies to every selected device; otherwise only the given device
-            // changes. In both cases only devices in MotionSmd3000 mode are affected and others
+            // changes. In both cases only devices in Remote mode are affected and others
             // are silently skipped. The same rule holds for the velocity and position setters and
             // the motion commands below.
             if (smd == null)
@@ -469,7 +468,7 @@ namespace SMD3_Software
         /// <param name="smd">SMD3model</param>
         public void RunBakeSystem(SMD3model smd)
         {
-            // Bake only reaches devices in BackingOperation mode; devices in other modes are
+            // Bake only reaches devices in Bake mode; devices in other modes are
             // skipped without notice.
             if (smd == null)
             {
@@ -496,7 +495,7 @@ namespace SMD3_Software
         /// <param name="direction">String</param>
         public void RunHomeSystem(SMD3model smd, string direction)
         {
-            // Homing only reaches devices in FindingHome mode.
+            // Homing only reaches devices in Home mode.
             if (smd == null)
             {
                 foreach (var item in smd3SelectedArray)
