@@ -533,7 +533,7 @@ namespace SMD3_Software
 		[XmlIgnore]
 		public double actualStepFrequency
 		{
-			get { var Str = System.Math.Round(_actualStepFrequency, 2); return (Str); }
+			get { return System.Math.Round(_actualStepFrequency, 2); }
 			set
 			{
 				if (value != _actualStepFrequency)
@@ -1040,8 +1040,7 @@ namespace SMD3_Software
 				// Expected format: "enable, polarity, tag". The parts are parsed in order and each
 				// one is applied as it parses. A bad or missing part stops parsing silently and
 				// keeps the parts already applied. All spaces are removed from the tag.
-				string[] splitValues = null;
-				splitValues = value.Split(',');
+				string[] splitValues = value.Split(',');
 
 				try
 				{
@@ -1116,8 +1115,7 @@ namespace SMD3_Software
 			get { return limitNegativeEnable.ToString() + ", " + limitNegativePolarity.ToString() + ", " + limitNegativeName; }
 			set
 			{
-				string[] splitValues = null;
-				splitValues = value.Split(',');
+				string[] splitValues = value.Split(',');
 
 				try
 				{
@@ -1474,14 +1472,13 @@ namespace SMD3_Software
 			}
 			try
 			{
-				ComPortSMD3 coms;
-				coms = new ComPortSMD3(comPort, baudrate);
+				ComPortSMD3 coms = new ComPortSMD3(comPort, baudrate);
 				if (!coms.Ping())
 					throw new Exception();
 				if ((coms.Serial != SerialNumber) && SerialNumber != null)
 					throw new Exception();
 
-				smd3API.Connect(comPort, Convert.ToInt32(baudrate));
+				smd3API.Connect(comPort, baudrate);
 				if (q == null)
 					q = new ConcurrentQueue<Action>();
 				if (bgw == null)
@@ -1509,12 +1506,9 @@ namespace SMD3_Software
 		/// </summary>
 		private void ChangePort()
 		{
-			string[] portTmp;
-
-			portTmp = SerialPort.GetPortNames().Distinct().ToArray();
+			string[] portTmp = SerialPort.GetPortNames().Distinct().ToArray();
 			//screen out all ports except COM ports
-			List<string> portNamesNew;
-			portNamesNew = new List<string>();
+			List<string> portNamesNew = new List<string>();
 			foreach (string item in portTmp)
 			{
 				if (item.Contains("COM"))
@@ -1526,8 +1520,7 @@ namespace SMD3_Software
 			portNamesNew.Sort();
 			foreach (string port in portNamesNew)
 			{
-				ComPortSMD3 cs;
-				cs = new ComPortSMD3(port, 115200);
+				ComPortSMD3 cs = new ComPortSMD3(port, 115200);
 				if (cs.Ping() && cs.Serial == SerialNumber)
 				{
 					comPort = port;
@@ -2096,8 +2089,6 @@ namespace SMD3_Software
 
 		#endregion functions
 
-		#region chaos
-
 		#region Background worker, Timer etc...
 
 		//*****************************************
@@ -2239,7 +2230,7 @@ namespace SMD3_Software
 
 		/// <summary>
 		/// Conversion factors between physical units and device register units. Only the limits
-		/// above are referenced in this file.
+		/// above and Thighconv are referenced in this file.
 		/// </summary>
 		const double TmcToFreq = 0.715255737304688;
 		const double FreqToTmc = 1.39810133333333;
@@ -2275,7 +2266,7 @@ namespace SMD3_Software
 
 							//Read the speed and position every 100ms
 							//Starting a bakeoperation freezes positioning values for a while, using a timer allows positioning to finish and then we poll the positions so that we don't get any exceptions
-							if (motionStopwatch.Lap().ElapsedTotal > amax_min)
+							if (motionStopwatch.Lap().ElapsedTotal > 0.1)
 							{
 								ReadVelocity();
 								ReadPosition();
@@ -2439,7 +2430,6 @@ namespace SMD3_Software
 			}
 		}
 		#endregion Background worker, Timer etc...
-		#endregion
 	}
 
 }
