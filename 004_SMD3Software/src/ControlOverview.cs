@@ -16,7 +16,7 @@ namespace SMD3_Software
         {
         }
         /// <summary>
-        /// Consstructor of ControlOverview
+        /// Constructor of ControlOverview
         /// </summary>
         /// <param name="paramSmdSystem">Model in the MVC</param>
         /// <param name="paramView">User interface in the MVC</param>
