@@ -33,7 +33,7 @@ namespace SMD3_Software
         /// method returns. Callers rely on that, because their lambdas capture the loop variable
         /// and read or write the result array.
         /// </summary>
-        public static void QueueInstuction(SMD3model smd3, Action a)
+        public static void QueueInstruction(SMD3model smd3, Action a)
         {
             // Polls every millisecond rather than blocking, so an instruction already in flight on
             // the same driver completes before the next one starts.
@@ -371,12 +371,12 @@ namespace SMD3_Software
             }
 
             // The result array is sized from the selection at entry. Each lambda fills slot i
-            // while the loop is still on that index, because QueueInstuction invokes it
+            // while the loop is still on that index, because QueueInstruction invokes it
             // synchronously.
             string[] res = new string[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].SerialNumber;
                 });
@@ -397,7 +397,7 @@ namespace SMD3_Software
             double[] res = new double[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].FirmwareVerion;
                 });
@@ -417,7 +417,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].Clearfaults();
                 });
@@ -438,7 +438,7 @@ namespace SMD3_Software
             {
                 // Refreshes the driver's flags through the queue. The spin that follows waits
                 // until that refresh has completed before standbyStatusFlag is read.
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
@@ -449,7 +449,7 @@ namespace SMD3_Software
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -1 Stop motor first");
                 }
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].Load();
                 });
@@ -468,7 +468,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].Store();
                 });
@@ -489,7 +489,7 @@ namespace SMD3_Software
             {
                 // Same standby guard as Load. Factory reset is applied only to drivers found in
                 // standby, in selection order, and stops at the first that is not.
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
@@ -498,7 +498,7 @@ namespace SMD3_Software
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -1 Stop motor first");
                 }
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].ResetFactoryDefaults();
                 });
@@ -517,7 +517,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].Ident(value);
                 });
@@ -537,7 +537,7 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].identStatusFlag;
                 });
@@ -564,7 +564,7 @@ namespace SMD3_Software
             }
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
@@ -575,7 +575,7 @@ namespace SMD3_Software
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -1 Stop motor first");
                 }
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].mode = (Mode)value;
                 });
@@ -595,7 +595,7 @@ namespace SMD3_Software
             int[] res = new int[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = (int)smd3System.smd3SelectedArray[i].mode;
                 });
@@ -622,7 +622,7 @@ namespace SMD3_Software
             }
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
@@ -631,7 +631,7 @@ namespace SMD3_Software
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -1 Stop motor first");
                 }
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].joystickMode = (Jsmode)value;
                 });
@@ -652,7 +652,7 @@ namespace SMD3_Software
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
                 res[i] = (int)smd3System.smd3SelectedArray[i].joystickMode;
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = (int)smd3System.smd3SelectedArray[i].joystickMode;
                 });
@@ -672,7 +672,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].joystickAutoSelect = value;
                 });
@@ -692,7 +692,7 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].joystickAutoSelect;
                 });
@@ -712,7 +712,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].useExternalEnable = value;
                 });
@@ -732,7 +732,7 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].useExternalEnable;
                 });
@@ -758,12 +758,12 @@ namespace SMD3_Software
                 // Flags are refreshed through the queue first, so the register read in the next
                 // instruction reflects the driver's current state rather than an earlier poll. The
                 // flag getters below all follow this two-step order.
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
 
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     // The register is returned as its raw integer value. Individual bits are
                     // exposed by the flag getters that follow.
@@ -786,12 +786,12 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
 
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].tshortErrorFlag;
                 });
@@ -812,12 +812,12 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
 
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].topenErrorFlag;
                 });
@@ -838,12 +838,12 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
 
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].tovrErrorFlag;
                 });
@@ -864,11 +864,11 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].motorShortErrorFlag;
                 });
@@ -889,11 +889,11 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].externalDisableErrorFlag;
                 });
@@ -914,11 +914,11 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].emergencyStopErrorFlag;
                 });
@@ -939,11 +939,11 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].configErrorFlag;
                 });
@@ -964,11 +964,11 @@ namespace SMD3_Software
             int[] res = new int[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = (int)smd3System.smd3SelectedArray[i].statusFlag;
                 });
@@ -989,11 +989,11 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].jsconStatusFlag;
                 });
@@ -1014,11 +1014,11 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].limitNegativeStatusFlag;
                 });
@@ -1039,11 +1039,11 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].limitPositiveStatusFlag;
                 });
@@ -1064,11 +1064,11 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].extenStatusFlag;
                 });
@@ -1089,11 +1089,11 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].identStatusFlag;
                 });
@@ -1114,11 +1114,11 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].standbyStatusFlag;
                 });
@@ -1139,11 +1139,11 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].bakeStatusFlag;
                 });
@@ -1164,11 +1164,11 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].atSpeedStatusFlag;
                 });
@@ -1198,7 +1198,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
@@ -1214,7 +1214,7 @@ namespace SMD3_Software
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -6 Not possibile in mode");
                 }
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].RunVelocity(value);
                 });
@@ -1240,7 +1240,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
@@ -1258,7 +1258,7 @@ namespace SMD3_Software
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -6 Not possibile in mode");
                 }
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].RunAbsolute(value);
                 });
@@ -1283,7 +1283,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
@@ -1302,7 +1302,7 @@ namespace SMD3_Software
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -1 Stop motor first");
                 }
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].RunRelative(value);
                 });
@@ -1321,7 +1321,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
@@ -1335,7 +1335,7 @@ namespace SMD3_Software
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -6 Not possibile in mode");
                 }
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].RunBake();
                 });
@@ -1360,7 +1360,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
@@ -1375,7 +1375,7 @@ namespace SMD3_Software
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -6 Not possibile in mode");
                 }
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].RunHome(value);
                 });
@@ -1396,7 +1396,7 @@ namespace SMD3_Software
             // or fault state.
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].Stop();
                 });
@@ -1415,7 +1415,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].SafeStop();
                 });
@@ -1431,14 +1431,14 @@ namespace SMD3_Software
             // check, so with no drivers it does nothing.
             for (int i = 0; i < smd3System.smd3Array.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3Array[i], () =>
+                QueueInstruction(smd3System.smd3Array[i], () =>
                 {
                     smd3System.smd3Array[i].EmergencyStop();
                 });
 
                 // Flags are refreshed after the stop command, so the status read next reflects the
                 // stopped state.
-                QueueInstuction(smd3System.smd3Array[i], () =>
+                QueueInstruction(smd3System.smd3Array[i], () =>
                 {
                     smd3System.smd3Array[i].QueueFlags();
                 });
@@ -1466,7 +1466,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].sensorSelect = (Tsel)value;
                 });
@@ -1486,7 +1486,7 @@ namespace SMD3_Software
             int[] res = new int[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = (int)smd3System.smd3SelectedArray[i].sensorSelect;
                 });
@@ -1506,7 +1506,7 @@ namespace SMD3_Software
             double[] res = new double[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].motorTemperature;
                 });
@@ -1526,7 +1526,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].runCurrent = value;
                 });
@@ -1546,7 +1546,7 @@ namespace SMD3_Software
             double[] res = new double[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].runCurrent;
                 });
@@ -1566,7 +1566,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].accelerationCurrent = value;
                 });
@@ -1586,7 +1586,7 @@ namespace SMD3_Software
             double[] res = new double[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].accelerationCurrent;
                 });
@@ -1606,7 +1606,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].holdCurrent = value;
                 });
@@ -1626,7 +1626,7 @@ namespace SMD3_Software
             double[] res = new double[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].holdCurrent;
                 });
@@ -1646,7 +1646,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].powerdownDelay = value;
                 });
@@ -1666,7 +1666,7 @@ namespace SMD3_Software
             double[] res = new double[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].powerdownDelay;
                 });
@@ -1686,7 +1686,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].currentReductionDelay = value;
                 });
@@ -1706,7 +1706,7 @@ namespace SMD3_Software
             double[] res = new double[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].currentReductionDelay;
                 });
@@ -1733,7 +1733,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].freewheel = (Freewheel)value;
                 });
@@ -1753,7 +1753,7 @@ namespace SMD3_Software
             int[] res = new int[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = (int)smd3System.smd3SelectedArray[i].freewheel;
                 });
@@ -1778,7 +1778,7 @@ namespace SMD3_Software
             }
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
@@ -1787,7 +1787,7 @@ namespace SMD3_Software
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -1 Stop motor first");
                 }
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].resolution = (Res)value;
                 });
@@ -1807,7 +1807,7 @@ namespace SMD3_Software
             int[] res = new int[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = (int)smd3System.smd3SelectedArray[i].resolution;
                 });
@@ -1828,7 +1828,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].limitsEnable = value;
                 });
@@ -1848,7 +1848,7 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].limitsEnable;
                 });
@@ -1868,7 +1868,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].limitPositiveEnable = value;
                 });
@@ -1888,7 +1888,7 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].limitPositiveEnable;
                 });
@@ -1908,7 +1908,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].limitNegativeEnable = value;
                 });
@@ -1928,7 +1928,7 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].limitNegativeEnable;
                 });
@@ -1948,7 +1948,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     // false becomes 0 and true becomes 1 before the cast to Polarity.
                     smd3System.smd3SelectedArray[i].limitPositivePolarity = (Polarity)(Convert.ToInt32(value));
@@ -1969,7 +1969,7 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     // Any nonzero Polarity value reads back as true and 0 reads as false.
                     res[i] = Convert.ToBoolean((int)smd3System.smd3SelectedArray[i].limitPositivePolarity);
@@ -1990,7 +1990,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].limitNegativePolarity = (Polarity)(Convert.ToInt32(value));
                 });
@@ -2010,7 +2010,7 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = Convert.ToBoolean((int)smd3System.smd3SelectedArray[i].limitNegativePolarity);
                 });
@@ -2030,14 +2030,14 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     // Both polarities are written as two separate queued instructions on the same
                     // driver, positive first.
                     smd3System.smd3SelectedArray[i].limitPositivePolarity = (Polarity)(Convert.ToInt32(value));
                 });
 
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].limitNegativePolarity = (Polarity)(Convert.ToInt32(value));
                 });
@@ -2059,7 +2059,7 @@ namespace SMD3_Software
                 // Converts the flag the same way as the polarities: false becomes 0 and true
                 // becomes 1.
                 smd3System.smd3SelectedArray[i].limitsStopMode = (StopMode)Convert.ToInt32(value);
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].limitsStopMode = (StopMode)Convert.ToInt32(value);
                 });
@@ -2079,7 +2079,7 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = Convert.ToBoolean((int)smd3System.smd3SelectedArray[i].limitsStopMode);
                 });
@@ -2099,7 +2099,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].acceleration = value;
                 });
@@ -2119,7 +2119,7 @@ namespace SMD3_Software
             double[] res = new double[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].acceleration;
                 });
@@ -2139,7 +2139,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].deceleration = value;
                 });
@@ -2159,7 +2159,7 @@ namespace SMD3_Software
             double[] res = new double[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].deceleration;
                 });
@@ -2186,7 +2186,7 @@ namespace SMD3_Software
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " value not valid, must be equal to or lower than Step frequency");
                 }
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].startFrequency = value;
                 });
@@ -2206,7 +2206,7 @@ namespace SMD3_Software
             double[] res = new double[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].startFrequency;
                 });
@@ -2232,7 +2232,7 @@ namespace SMD3_Software
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " value not valid, must be equal to or lower than Step frequency");
                 }
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].stopFrequency = value;
                 });
@@ -2252,7 +2252,7 @@ namespace SMD3_Software
             double[] res = new double[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].stopFrequency;
                 });
@@ -2279,7 +2279,7 @@ namespace SMD3_Software
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " value not valid, must be equal to or greater than Stop frequency and Start frequency");
                 }
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].stepFrequency = value;
                 });
@@ -2299,7 +2299,7 @@ namespace SMD3_Software
             double[] res = new double[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].stepFrequency;
                 });
@@ -2320,7 +2320,7 @@ namespace SMD3_Software
             double[] res = new double[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].actualStepFrequency;
                 });
@@ -2346,7 +2346,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
@@ -2356,7 +2356,7 @@ namespace SMD3_Software
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -1 Stop motor first");
                 }
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].actualPosition_W = value;
                 });
@@ -2376,7 +2376,7 @@ namespace SMD3_Software
             double[] res = new double[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     // Written through actualPosition_W and read through actualPosition_R, and
                     // returned to scripts as double.
@@ -2403,7 +2403,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
@@ -2412,7 +2412,7 @@ namespace SMD3_Software
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -1 Stop motor first");
                 }
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].relativePosition_W = value;
                 });
@@ -2432,7 +2432,7 @@ namespace SMD3_Software
             double[] res = new double[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].relativePosition_R;
                 });
@@ -2452,7 +2452,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].zerowaitTime = value;
                 });
@@ -2472,7 +2472,7 @@ namespace SMD3_Software
             double[] res = new double[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].zerowaitTime;
                 });
@@ -2492,7 +2492,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].microstepTransition = value;
                 });
@@ -2512,7 +2512,7 @@ namespace SMD3_Software
             double[] res = new double[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].microstepTransition;
                 });
@@ -2532,7 +2532,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].QueueFlags();
                 });
@@ -2543,7 +2543,7 @@ namespace SMD3_Software
                 {
                     throw new ArgumentException(smd3System.smd3SelectedArray[i].nameSMD3 + " ERR -6 Not possibile in mode");
                 }
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     // false becomes 0 and true becomes 1 before the cast to Edge.
                     smd3System.smd3SelectedArray[i].stepEdge = (Edge)Convert.ToInt32(value);
@@ -2564,7 +2564,7 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     // Any nonzero Edge value reads back as true.
                     res[i] = Convert.ToBoolean((int)smd3System.smd3SelectedArray[i].stepEdge);
@@ -2586,7 +2586,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     smd3System.smd3SelectedArray[i].stepInterpolation = value;
                 });
@@ -2606,7 +2606,7 @@ namespace SMD3_Software
             bool[] res = new bool[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].stepInterpolation;
                 });
@@ -2626,7 +2626,7 @@ namespace SMD3_Software
 
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     // Passed through without a range check. Any limit is left to the driver model.
                     smd3System.smd3SelectedArray[i].bakeTemperature = value;
@@ -2647,7 +2647,7 @@ namespace SMD3_Software
             int[] res = new int[smd3System.smd3SelectedArray.Count()];
             for (int i = 0; i < smd3System.smd3SelectedArray.Count(); i++)
             {
-                QueueInstuction(smd3System.smd3SelectedArray[i], () =>
+                QueueInstruction(smd3System.smd3SelectedArray[i], () =>
                 {
                     res[i] = smd3System.smd3SelectedArray[i].bakeTemperature;
                 });
