@@ -306,7 +306,7 @@ namespace SMD3_Software
                 AddBreakpoint(bp);
             }
         }
-        public void ClearBreapoints()
+        public void ClearBreakpoints()
         {
             engine.BreakPoints.Clear();
         }

@@ -282,7 +282,7 @@ namespace SMD3_Software
                 // reach the interpreter only through the breakpoint handlers.
                 scriptRunning = scriptFocused;
                 scriptRunning.SetHighlightLine(-1);
-                sc.ClearBreapoints();
+                sc.ClearBreakpoints();
                 sc.AddBreakpoints(scriptFocused.GetBreakpoints());
                 sc.RunningScriptTitle = scriptFocused.Text;
                 _SMD3System.commandLine.WriteOutput(scriptFocused.Text);
