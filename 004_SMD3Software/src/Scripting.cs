@@ -128,11 +128,9 @@ namespace SMD3_Software
         /// </summary>
         private StepMode Engine_Step(object sender, DebugInformation e)
         {
-            DebugInformation debug = (e as DebugInformation);
-
             // With every call returning StepMode.Into, this runs before every statement, so
             // ScriptLine tracks the statement about to execute.
-            ScriptLine = debug.CurrentStatement.Location.Start.Line;
+            ScriptLine = e.CurrentStatement.Location.Start.Line;
             // A step action leaves this flag set, which turns the next statement reached into a
             // one-shot stop, whatever its line.
             if (RequestCurrentLineBreakPoint)
@@ -229,11 +227,9 @@ namespace SMD3_Software
         /// </summary>
         private StepMode Engine_Break(object sender, DebugInformation e)
         {
-            DebugInformation debug = (e as DebugInformation);
-
             // This writes the field directly, so the ScriptLine setter is bypassed. The value is
             // the same either way.
-            scriptLine = debug.CurrentStatement.Location.Start.Line;
+            scriptLine = e.CurrentStatement.Location.Start.Line;
 
             DebuggingState = DebuggingStatus.On_Breakpoint;
             if (BreakpointLine != null)
@@ -390,11 +386,10 @@ namespace SMD3_Software
         {
             stopwatch = new Stopwatch();
             stopwatch.Start();
-            long temp = 0;
             if (!StopExecution)
             {
                 stopwatch.Restart();
-                DelayLoop(stopwatch, temp, ms);
+                DelayLoop(stopwatch, 0, ms);
             }
         }
 
