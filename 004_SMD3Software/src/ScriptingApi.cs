@@ -92,18 +92,18 @@ namespace SMD3_Software
         /// <summary>
         /// Wait in seconds
         /// </summary>
-        /// <param name="ms">Seconds to wait</param>
-        public void DelaySeconds(int ms)
+        /// <param name="seconds">Seconds to wait</param>
+        public void DelaySeconds(int seconds)
         {
             // 2147483 is the largest count whose milliseconds fit in an int: 2147483 * 1000 =
             // 2147483000, just under Int32.MaxValue of 2147483647. A value of 2147484 would
             // overflow.
-            if (ms < 0 || ms > 2147483)
+            if (seconds < 0 || seconds > 2147483)
             {
                 throw new ArgumentException("Value out of range");
             }
 
-            smd3System.scriptingForm.DelayScript(ms * 1000);
+            smd3System.scriptingForm.DelayScript(seconds * 1000);
         }
 
         /// <summary>
