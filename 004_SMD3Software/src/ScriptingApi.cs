@@ -1228,7 +1228,7 @@ namespace SMD3_Software
         public void MoveAbsolute(int value)
         {
             // Targets are limited to plus or minus 8388607, which is 2^23 - 1.
-            if (value < -8388607 || value > 8388607)
+            if (value < -SMD3model.ptarget256_max || value > SMD3model.ptarget256_max)
             {
                 throw new ArgumentException("Value out of range");
             }
@@ -1271,7 +1271,7 @@ namespace SMD3_Software
         /// <param name="value">Move position</param>
         public void MoveRelative(int value)
         {
-            if (value < -8388607 || value > 8388607)
+            if (value < -SMD3model.ptarget256_max || value > SMD3model.ptarget256_max)
             {
                 throw new ArgumentException("Value out of range");
             }
@@ -2339,7 +2339,7 @@ namespace SMD3_Software
             }
             // Accepts -8388608 to 8388607, the full 24-bit signed range from -2^23 to 2^23 - 1.
             // Position may be rewritten only while the driver is in standby.
-            if (value < -8388608 || value > 8388607)
+            if (value < SMD3model.ptarget256_min || value > SMD3model.ptarget256_max)
             {
                 throw new ArgumentException("Value out of range");
             }
@@ -2396,7 +2396,7 @@ namespace SMD3_Software
                 throw new ArgumentException("No devices selected");
             }
             // Same 24-bit signed range and standby rule as ActualPosition.
-            if (value < -8388608 || value > 8388607)
+            if (value < SMD3model.ptarget256_min || value > SMD3model.ptarget256_max)
             {
                 throw new ArgumentException("Value out of range");
             }
