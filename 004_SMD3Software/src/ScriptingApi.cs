@@ -557,7 +557,7 @@ namespace SMD3_Software
             }
 
             // Only values defined in the Mode enum are accepted, checked before any driver is
-            // touched. Per the doc comment these are 0, 2, 4 and 5, so 1 and 3 are rejected.
+            // touched. The enum defines 0 to 5, so 1 and 3 are accepted too.
             if (!Enum.IsDefined(typeof(Mode), value))
             {
                 throw new ArgumentException("Value out of range");
@@ -606,7 +606,7 @@ namespace SMD3_Software
         /// <summary>
         /// Select joystick operation mode
         /// </summary>
-        /// <param name="value">JOYSTICK DISABLED 2 T, JOYSTICK DISABLED 3 T, JOYSTICK PULSE DIRECTION, JOYSTICK VELOCITY CONTROL, JOYSTICK POSITION CONTROL</param>
+        /// <param name="value">0 single step, 1 continuous</param>
         public void JoystickMode(int value)
         {
             if (smd3System.smd3SelectedArray.Count() == 0)
