@@ -32,7 +32,7 @@ namespace SMD3_Software
             InitializeComponent();
 
             // The dock panel calls this delegate while restoring a saved layout, to map each
-            // persisted content name back to a live panel. It has to exist before Loadlayout runs.
+            // persisted content name back to a live panel. It has to exist before LoadLayout runs.
             this.m_deserializeDockContent = new DeserializeDockContent(GetContentFromPersistString);
 
             //update recent project
@@ -1501,7 +1501,7 @@ namespace SMD3_Software
         /// Factory reset uses the same two confirmations as SaveToHardware. In addition, every
         /// selected device must report standby; if even one is moving, nothing is reset.
         /// </summary>
-        private void ReserToFactoryDefaults()
+        private void ResetToFactoryDefaults()
         {
             try
             {
@@ -2068,7 +2068,7 @@ namespace SMD3_Software
 
             // The layout restore has to run after the new panels exist, because the deserialize
             // callback hands back the current instances.
-            Loadlayout(path);
+            LoadLayout(path);
 
             RecentProjectUpdate(path);
 
@@ -2083,7 +2083,7 @@ namespace SMD3_Software
         /// message and leaves the default docking. The status and controller panels are recreated
         /// here only after startup; during startup ViewMain_Load does it.
         /// </summary>
-        public void Loadlayout(string path)
+        public void LoadLayout(string path)
         {
             try
             {
@@ -3063,7 +3063,7 @@ namespace SMD3_Software
         
         private void ResetToFactoryDefaultsMenu_Click(object sender, EventArgs e)
         {
-            ReserToFactoryDefaults();
+            ResetToFactoryDefaults();
         }
 
 
@@ -3097,7 +3097,7 @@ namespace SMD3_Software
         }
 
 
-        private void saveScirptAsToolStripMenuItem_Click(object sender, EventArgs e)
+        private void saveScriptAsToolStripMenuItem_Click(object sender, EventArgs e)
         {
             SaveScriptAs();
         }
@@ -3214,7 +3214,7 @@ namespace SMD3_Software
 
         private void ResetToFactoryDefaultsTool_Click(object sender, EventArgs e)
         {
-            ReserToFactoryDefaults();
+            ResetToFactoryDefaults();
         }
 
 
@@ -3637,7 +3637,7 @@ namespace SMD3_Software
 
         /// <summary>
         /// Restores the saved size, or maximizes when none is saved, then opens the stored device
-        /// panels. startup is cleared only after that, so Loadlayout, called during construction,
+        /// panels. startup is cleared only after that, so LoadLayout, called during construction,
         /// does not open them twice.
         /// </summary>
         private void ViewMain_Load(object sender, EventArgs e)
@@ -4242,7 +4242,7 @@ namespace SMD3_Software
             this.SaveScriptAsMenu.Name = "SaveScriptAsMenu";
             this.SaveScriptAsMenu.Size = new System.Drawing.Size(291, 34);
             this.SaveScriptAsMenu.Text = "Save script as...";
-            this.SaveScriptAsMenu.Click += new System.EventHandler(this.saveScirptAsToolStripMenuItem_Click);
+            this.SaveScriptAsMenu.Click += new System.EventHandler(this.saveScriptAsToolStripMenuItem_Click);
             // 
             // toolStripMenuItem2
             // 
