@@ -734,7 +734,7 @@ namespace SMD3_Software
                                 ProjectLoaded_MotorRunning_UserNotification = true;
 
                                 MessageBox.Show("All devices must be in standby before the project can be loaded and settings synchronised to the devices."
-                                    + Environment.NewLine + Environment.NewLine + "Some properties may not be synchronised correctly. " + Environment.NewLine + "Stop all devices and reload the project.", "Motor(s) running", MessageBoxButtons.OK, MessageBoxIcon.Warning); ;
+                                    + Environment.NewLine + Environment.NewLine + "Some properties may not be synchronised correctly. " + Environment.NewLine + "Stop all devices and reload the project.", "Motor(s) running", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             }
                         }
                     }
@@ -1120,7 +1120,7 @@ namespace SMD3_Software
             // The dialog result is unused. Observers are notified either way, so changed options
             // take effect after a cancel as well.
             OptionsForm settings = new OptionsForm();
-            System.Windows.Forms.DialogResult result = settings.ShowDialog();
+            settings.ShowDialog();
             SMD3system.NotifyObservers();
         }
 
@@ -1620,26 +1620,26 @@ namespace SMD3_Software
         /// </summary>
         private void AddDevice()
         {
-            AddDevice t = new AddDevice();
-            var dialogResult = t.ShowDialog();
+            AddDevice addDevice = new AddDevice();
+            addDevice.ShowDialog();
 
 
-            if (t.projectCreated)
+            if (addDevice.projectCreated)
             {
 
-                for (int i = 0; i < t.pg4.datagrid.RowCount; i++)
+                for (int i = 0; i < addDevice.pg4.datagrid.RowCount; i++)
                 {
-                    if (t.pg4.datagrid.Rows[i].Cells[1].Value.ToString() == "dummy")
+                    if (addDevice.pg4.datagrid.Rows[i].Cells[1].Value.ToString() == "dummy")
                     {
-                        this.ControlOverview.requestAddDummySMD3(t.pg4.datagrid.Rows[i].Cells[0].Value.ToString());
+                        this.ControlOverview.requestAddDummySMD3(addDevice.pg4.datagrid.Rows[i].Cells[0].Value.ToString());
 
                         SMD3system.smd3Array.Last().StatusFormActive = true;
                         SMD3system.smd3Array.Last().ControllerFormActive = true;
                     }
                     else
                     {
-                        this.ControlOverview.requestAddSMD3(t.pg4.datagrid.Rows[i].Cells[0].Value.ToString(), t.pg4.datagrid.Rows[i].Cells[2].Value.ToString(),
-                            Convert.ToInt32(t.pg4.datagrid.Rows[i].Cells[3].Value));
+                        this.ControlOverview.requestAddSMD3(addDevice.pg4.datagrid.Rows[i].Cells[0].Value.ToString(), addDevice.pg4.datagrid.Rows[i].Cells[2].Value.ToString(),
+                            Convert.ToInt32(addDevice.pg4.datagrid.Rows[i].Cells[3].Value));
 
                         SMD3system.smd3Array.Last().StatusFormActive = true;
                         SMD3system.smd3Array.Last().ControllerFormActive = true;
