@@ -169,7 +169,7 @@ namespace SMD3.Tests
         [Fact]
         public void VelocityDialogTurnsSecondsIntoHzPerSecond()
         {
-            using (var form = new VelocityEditorFrom())
+            using (var form = new VelocityEditorForm())
             {
                 form.Stepfrequency = 1000;
                 form.StartFrequency = 100;

@@ -55,7 +55,7 @@ namespace SMD3_Software
 
             if (editorService != null)
             {
-                using (VelocityEditorFrom form = new VelocityEditorFrom())
+                using (VelocityEditorForm form = new VelocityEditorForm())
                 {
                     form.Stepfrequency = Convert.ToDouble(StepFrequency);
                     form.StartFrequency = Convert.ToDouble(StartFrequency);

@@ -10,7 +10,7 @@ namespace SMD3_Software
     /// ramp from the start frequency (deceleration: stop frequency) to the step frequency.
     /// Hz/s = (step frequency - start or stop frequency) / seconds.
     /// </summary>
-    public class VelocityEditorFrom : Form
+    public class VelocityEditorForm : Form
     {
         public double Stepfrequency;
         public double StartFrequency;
@@ -34,7 +34,7 @@ namespace SMD3_Software
         /// </summary>
         private bool _converting = false;
 
-        public VelocityEditorFrom()
+        public VelocityEditorForm()
         {
             lblInfo = new Label()
             {
@@ -62,7 +62,7 @@ namespace SMD3_Software
             MinimizeBox = false;
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;
-            Load += VelocityEditorFrom_Load;
+            Load += VelocityEditorForm_Load;
         }
 
         private bool IsDeceleration
@@ -78,7 +78,7 @@ namespace SMD3_Software
             get { return Stepfrequency - (IsDeceleration ? StopFrequency : StartFrequency); }
         }
 
-        private void VelocityEditorFrom_Load(object sender, EventArgs e)
+        private void VelocityEditorForm_Load(object sender, EventArgs e)
         {
             Text = IsDeceleration ? "Deceleration" : "Acceleration";
             lblHz.Text = Text + " [Hz/s]";
