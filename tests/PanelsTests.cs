@@ -174,11 +174,11 @@ namespace SMD3.Tests
                 form.Stepfrequency = 1000;
                 form.StartFrequency = 100;
                 form.StopFrequency = 10;
-                form.info = "acceleration";
+                form.propertyName = "acceleration";
                 form.txtSec.Text = "2";
                 Assert.Equal(450.0, form.value);
 
-                form.info = "deceleration";
+                form.propertyName = "deceleration";
                 form.txtSec.Text = "4";
                 Assert.Equal(247.5, form.value);
             }

@@ -24,7 +24,7 @@ namespace SMD3_Software
                 typeof(IWindowsFormsEditorService)) as IWindowsFormsEditorService;
 
             //Retrive the frequency values
-            string PropertyType = context.PropertyDescriptor.Name;
+            string propertyName = context.PropertyDescriptor.Name;
             //Get the instance from where to retrive the other frequency values
             object myInstance = context.Instance;
             //Create new list of Propertys from the instance for finding the correct ones
@@ -60,7 +60,7 @@ namespace SMD3_Software
                     form.Stepfrequency = Convert.ToDouble(StepFrequency);
                     form.StartFrequency = Convert.ToDouble(StartFrequency);
                     form.StopFrequency = Convert.ToDouble(StopFrequency);
-                    form.info = PropertyType;
+                    form.propertyName = propertyName;
 
                     //If the value is not null then set the formulaEditor value and show it in the editor
                     if (value != null && StepFrequency != null && StartFrequency != null && StopFrequency != null)

@@ -18,7 +18,7 @@ namespace SMD3_Software
         /// <summary>
         /// Name of the edited property: "acceleration" or "deceleration".
         /// </summary>
-        public string info;
+        public string propertyName;
         /// <summary>
         /// The value in Hz/s; NaN while nothing valid is entered.
         /// </summary>
@@ -67,7 +67,7 @@ namespace SMD3_Software
 
         private bool IsDeceleration
         {
-            get { return info == "deceleration"; }
+            get { return propertyName == "deceleration"; }
         }
 
         /// <summary>
