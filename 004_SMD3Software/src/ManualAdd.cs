@@ -7,7 +7,7 @@ namespace SMD3_Software
 {
     /// <summary>
     /// Adds a device row by hand to the wizard's device list: a dummy device, or a real unit on a
-    /// port and baud of the user's choice. WizardPg4 sets i before each ShowDialog and reads name,
+    /// port and baud of the user's choice. WizardPg4 sets deviceNumber before each ShowDialog and reads name,
     /// dummy, port and baud when AddDevice is raised.
     /// </summary>
     public class ManualAdd : Form
@@ -18,9 +18,9 @@ namespace SMD3_Software
         public string port;
         public int baud;
         /// <summary>
-        /// Number for the default name, "Device" + i.
+        /// Number for the default name, "Device" + deviceNumber.
         /// </summary>
-        public int i;
+        public int deviceNumber;
 
         private Label lblName;
         private TextBox txtName;
@@ -48,7 +48,7 @@ namespace SMD3_Software
             base.OnVisibleChanged(e);
             if (Visible)
             {
-                txtName.Text = "Device" + i;
+                txtName.Text = "Device" + deviceNumber;
                 cmbPort.Items.Clear();
                 // Only port names containing "COM" are offered, as in the port search.
                 cmbPort.Items.AddRange(SerialPort.GetPortNames().Distinct().Where(p => p.Contains("COM")).OrderBy(p => p).ToArray());

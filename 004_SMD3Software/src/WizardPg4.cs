@@ -90,7 +90,7 @@ namespace SMD3_Software
 
         private void btnManualAdd_Click(object sender, EventArgs e)
         {
-            ManualAdd.i = DevCount;
+            ManualAdd.deviceNumber = DevCount;
             ManualAdd.ShowDialog();
         }
 
