@@ -54,9 +54,9 @@ namespace SMD3_Software
         {
             while (!bgw.CancellationPending)
             {
-                string[] asd = SerialPort.GetPortNames().Distinct().ToArray();
+                string[] portNames = SerialPort.GetPortNames().Distinct().ToArray();
                 List<string> ComList = new List<string>();
-                foreach (var item in asd)
+                foreach (var item in portNames)
                 {
                     // Only port names containing "COM" are watched or kept in the grid.
                     if (item.Contains("COM"))
@@ -77,7 +77,7 @@ namespace SMD3_Software
                 }
                 // All grid edits happen inside SafeInvoke rather than directly on this worker
                 // thread.
-                this.SafeInvoke(new ControlExtensions.InvokeHandler(() =>
+                this.SafeInvoke(() =>
                 {
                     // Walks backwards so that RemoveAt does not shift rows that are still to be
                     // checked.
@@ -115,7 +115,7 @@ namespace SMD3_Software
                             }
                         }
                     }
-                }));
+                });
                 System.Threading.Thread.Sleep(1000);
             }
         }
