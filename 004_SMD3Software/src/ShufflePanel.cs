@@ -136,7 +136,6 @@ namespace SMD3_Software
         private void C_VisibleChanged(object sender, EventArgs e)
         {
             System.Windows.Forms.Control control = (System.Windows.Forms.Control)sender;
-            Form form = (Form)sender;
             if (control.Visible)
             {
                 // add to active list
@@ -171,44 +170,44 @@ namespace SMD3_Software
                 form.Top = screen.WorkingArea.Top + 10;
             }
 
-            // buh becomes true when tbf is more than 100 px clear on any side, so only nearby
-            // forms snap. It is reset for each form.
-            Boolean buh = false;
-            foreach (Form tbf in forms)
+            // farApart becomes true when the other form is more than 100 px clear on any side, so
+            // only nearby forms snap. It is reset for each form.
+            Boolean farApart = false;
+            foreach (Form other in forms)
             {
-                if ((object)form != (object)tbf)
+                if (form != other)
                 {
-                    if (form.Left > tbf.Right + 100)
+                    if (form.Left > other.Right + 100)
                     {
-                        buh = true;
+                        farApart = true;
                     }
-                    if (form.Top > tbf.Bottom + 100)
+                    if (form.Top > other.Bottom + 100)
                     {
-                        buh = true;
+                        farApart = true;
                     }
-                    if (tbf.Left > form.Right + 100)
+                    if (other.Left > form.Right + 100)
                     {
-                        buh = true;
+                        farApart = true;
                     }
-                    if (tbf.Top > form.Bottom + 100)
+                    if (other.Top > form.Bottom + 100)
                     {
-                        buh = true;
+                        farApart = true;
                     }
 
-                    if (!buh)
+                    if (!farApart)
                     {
-                        // For example, with tbf.Right 300 and form.Left 340, form.Left becomes
+                        // For example, with other.Right 300 and form.Left 340, form.Left becomes
                         // 310.
-                        if (DoSnap(form.Left, tbf.Right))
+                        if (DoSnap(form.Left, other.Right))
                         {
-                            form.Left = tbf.Right + 10;
+                            form.Left = other.Right + 10;
                         }
-                        if (DoSnap(form.Top, tbf.Bottom))
+                        if (DoSnap(form.Top, other.Bottom))
                         {
-                            form.Top = tbf.Bottom + 10;
+                            form.Top = other.Bottom + 10;
                         }
                     }
-                    buh = false;
+                    farApart = false;
                 }
             }
         }
