@@ -118,7 +118,7 @@ namespace Valberio.Equipment.SMD3_1.OpParams
     public virtual StepInterpolationClass StepInterpolation { get; }
     #endregion
 
-    #region Non-Volitile Memory Management
+    #region Non-Volatile Memory Management
     public virtual LoadClass Load { get; }
 
     public virtual StoreClass Store { get; }
@@ -147,15 +147,11 @@ namespace Valberio.Equipment.SMD3_1.OpParams
 		public virtual MoveVelocityClass MoveVelocity { get; }
 		#endregion
 
-		#region Move2
 		public virtual EmergencyStopClass EmergencyStop { get; }
-		#endregion
 
-		#region TrackmentClasses
 		public virtual AccelerationCurrentClass AccelerationCurrent { get; }
 
 		public virtual RelativePositionClass RelativePosition { get; }
-		#endregion
 
 		#region Baking
 		public virtual StartBakeClass StartBake { get; }
@@ -187,8 +183,6 @@ namespace Valberio.Equipment.SMD3_1.OpParams
 			JoystickMode = new JoystickModeClass(this, sendReceiveMethod.Invoke, emulate);
 			UseExternalEnable = new UseExternalEnableClass(this, sendReceiveMethod.Invoke, emulate);
 			SensorSelect = new SensorSelectClass(this, sendReceiveMethod.Invoke, emulate);
-			// The MotorTemperature property holds this class, which reads the temperature value.
-			// The SensorSelect property is a different object with a different mnemonic.
 			MotorTemperature = new MotorTemperatureClass(this, sendReceiveMethod.Invoke, emulate);
       RunCurrent = new RunCurrent.RunCurrentClass(this, sendReceiveMethod.Invoke, emulate);
 			HoldCurrent = new HoldCurrent.HoldCurrentClass(this, sendReceiveMethod.Invoke, emulate);
